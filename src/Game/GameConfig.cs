@@ -1,5 +1,4 @@
 using UnityEngine;
-using Client.Framework.Effect;
 using UnityEngine.Advertisements;
 
 namespace Client.Game

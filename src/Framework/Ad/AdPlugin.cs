@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Client.Framework.Core;
 
 namespace Client.Framework.Ad
 {

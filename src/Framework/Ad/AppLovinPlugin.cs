@@ -1,4 +1,5 @@
 using System;
+using Client.Framework.Core;
 
 namespace Client.Framework.Ad
 {

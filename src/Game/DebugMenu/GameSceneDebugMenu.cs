@@ -1,6 +1,5 @@
 using UnityEngine;
 using Client.Framework.DebugSystem;
-using Client.Game.Data;
 
 namespace Client.Game.DebugMenu
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Client.Framework.Audio;
 using Client.Framework.Core;
 using Client.Framework.Scene;
-using Client.Framework.Localize;
 using Client.Game.Model;
 
 namespace Client.Game.Scene

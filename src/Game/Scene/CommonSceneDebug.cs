@@ -1,6 +1,5 @@
 using Client.Framework.DebugSystem;
 using Client.Framework.Dao;
-using Client.Framework.Audio;
 using Client.Framework.Core;
 
 namespace Client.Game.Scene

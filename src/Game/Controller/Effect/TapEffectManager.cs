@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Client.Framework.Core;
-using Client.Framework.Scenes;
 using Client.Framework.View;
 using Client.Framework.Resource;
 using Client.Framework.Actor;
 using Client.Game.Actor;
-using Client.Game.UI;
 using Client.Framework.InputDevice;
 
 namespace Client.Game.Controller.Effect

@@ -4,9 +4,7 @@ using Client.Framework.Core;
 using Client.Framework.Actor;
 using Client.Framework.Tiled;
 using Client.Framework.View;
-using Client.Framework.Scenes;
 using Client.Framework.Resource;
-using Client.Framework.Starter;
 
 namespace Client.Game.Controller.Map
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Client.Framework.Actor;
 using Client.Framework.Core;
-using Client.Framework.Scenes;
 
 namespace Client.Game.Controller.State
 {

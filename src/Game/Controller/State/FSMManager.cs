@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Client.Framework.Actor;
 using Client.Framework.Core;
-using Client.Framework.Scenes;
 using Client.Game.Actor;
 
 namespace Client.Game.Controller.State

@@ -3,7 +3,6 @@ using Client.Framework.Ad;
 using Client.Framework.Actor;
 using Client.Framework.Core;
 using Client.Framework.Dao;
-using Client.Framework.Extensions;
 using Client.Framework.InputDevice;
 using Client.Framework.Native;
 using Client.Framework.Resource;
@@ -739,7 +738,7 @@ namespace Client.Game.Scene.Main
 
             AchievementList nextAchievement = StepAchievement.Instance.GetCurrentAchievement();
             string message = string.Empty;
-            if (achievement.type == StepAchievement.AchievementType.Hanabi)
+            if (achievement.type == AchievementList.AchievementType.Hanabi)
             {
                 if(achievement == nextAchievement)
                 {
