@@ -917,11 +917,7 @@ namespace Client.Game.Scene.Main
         /// </summary>
         void StartTwitter()
         {
-            var actorList = ObjectManager.Instance.GetActorList(ObjectManager.ActorType.Chara);
-
             //現在の数量
-            int currentCount = (actorList != null) ? actorList.Count : 0;
-
             string message = string.Format("蛍が{0}匹まで増えました!", currentCount);
         
             string path = Path.Combine(Application.persistentDataPath, GameConfig.ScreenShotFile + ".png");
@@ -977,8 +973,8 @@ namespace Client.Game.Scene.Main
             var beforeName = UserData.Instance.GetString(GameConfig.SaveKey.Name.ToString());
             SceneSingleton<DialogController>.Instance.ShowInputDialog(string.Empty, beforeName, (result, name) => {
 
-                // Saves only when the name actually changed.
-                if (beforeName != name )
+                // Saves only when decided and the name actually changed.
+                if (result == 1 && beforeName != name )
                 {
                     UserData.Instance.SetString(GameConfig.SaveKey.Name.ToString(), name);
 
