@@ -39,14 +39,17 @@ public class ImageAnimation : UIImageBehaviour
 		}
 	}
 
+	private Action onCompleted;
+
 	public void Play( string key, Action<string> onKeyFrame, Action onCompleted )
 	{
-		Play ( key );
+		Play ( key, onCompleted );
 	}
 
 	public void Play( string key, Action onCompleted )
 	{
 		Play( key );
+		this.onCompleted = onCompleted;
 	}
 
 	public void Play( string key )
@@ -64,6 +67,7 @@ public class ImageAnimation : UIImageBehaviour
 		currentFrame = 0;
 		currentIncrement = 1;
 		currentAnimationModel = animationDict[key];
+		onCompleted = null;
 		UpdateSprite();
 	}
 
@@ -92,6 +96,9 @@ public class ImageAnimation : UIImageBehaviour
 					// Once mode stops on the last frame shown; OnUpdate does nothing after this
 					// until the next Play.
 					currentAnimationModel = null;
+					if( onCompleted != null ) {
+						onCompleted();
+					}
 				    break;
 				case SpriteAnimationModel.PlayType.Loop:
 					currentFrame = 0;
@@ -101,7 +108,7 @@ public class ImageAnimation : UIImageBehaviour
 					// Return mode reverses direction and steps back inside the range; for example,
 					// with 3 frames the sequence is 0,1,2,1,0,1.
 					currentIncrement = -currentIncrement;
-					currentFrame += currentIncrement;
+					currentFrame = Mathf.Clamp( currentFrame + currentIncrement * 2, 0, currentAnimationModel.spriteNameList.Count - 1 );
 					UpdateSprite();
 					break;
 			}

@@ -77,10 +77,10 @@ public class SpriteAnimation : Client.Game.View.Map.TiledView
 					UpdateSprite();
 				    break;
 				case SpriteAnimationModel.PlayType.Return:
-					// Reverses and steps back one frame into range; for example, with 3 frames the
+					// Reverses and steps back past the end frame; for example, with 3 frames the
 					// sequence is 0,1,2,1,0.
 					currentIncrement = -currentIncrement;
-					currentFrame += currentIncrement;
+					currentFrame = Mathf.Clamp( currentFrame + currentIncrement * 2, 0, currentAnimationModel.spriteNameList.Count - 1 );
 					UpdateSprite();
 					break;
 			}

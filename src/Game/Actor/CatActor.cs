@@ -73,8 +73,20 @@ public class CatActor: Base3DActor
   // おねだりで座ってるかどうかのフラグ
   public bool sit;
 
+  ParamRepository paramRepository;
+
   public void Initialize( CharactorParamModel model, GrowthTimeModel timeModel, Transform transform, Transform paramTransform )
   {
+    base.Initialize( model, transform );
+    this.timeModel = timeModel;
+    paramRepository = new ParamRepository();
+    paramRepository.model = model;
+    paramRepository.timeModel = timeModel;
+
+    catView.Initialize( paramTransform );
+    catView.SetName( model.name );
+
+    ChangeState( State.CatInit );
   }
 
 
@@ -86,6 +98,7 @@ public class CatActor: Base3DActor
 
   public override void OnTouchObject()
   {
+    ChangeState( State.CatTouch );
     onTouched( this );
   }
 
@@ -101,32 +114,32 @@ public class CatActor: Base3DActor
   int currentHeight;
   public int GetCurrentHeight()
   {
-    // Always returns 0 at present; callers should not rely on this value.
-    return 0;
+    return paramRepository.GetCurrentHeight();
   }
 
   public void UpdateHeight( int newHeight )
   {
+    paramRepository.UpdateHeight( newHeight );
   }
 
   public int GetCurrentHungry()
   {
-		// Always returns 0 at present.
-		return 0;
+		return paramRepository.GetCurrentHungry();
   }
 
   public void UpdateHungry( int newHungry )
   {
+    paramRepository.UpdateHungry( newHungry );
   }
 
   public int GetCurrentStress()
   {
-    // Always returns 0 at present.
-    return 0;
+    return model.stress;
   }
 
   public void UpdateStress( int newStress )
   {
+    paramRepository.UpdateStress( newStress );
   }
 
   public void UpdateModelSize()
@@ -136,6 +149,9 @@ public class CatActor: Base3DActor
 
   public void UpdateDispParam()
   {
+    catView.SetHeight( GetCurrentHeight() );
+    catView.SetHungry( GetCurrentHungry() );
+    catView.SetStress( GetCurrentStress() );
   }
 
   public bool IsDispName()

@@ -20,6 +20,15 @@ namespace Client.Game.Controller.State
         {
         }
 
+        public override void Initialize()
+        {
+            base.Initialize();
+            BaseFSM[] states = { new CatInit(), new CatIdle(), new CatMove(), new CatEat(), new CatEatEnd(), new CatTouch(), new FoodThrow(), new FoodIdle(), new FoodFill() };
+            foreach (BaseFSM fsm in states) {
+                AddState(fsm.stateName, fsm);
+            }
+        }
+
         public void AddState<T>(string key, T fsm) where T : BaseFSM {
             // Adding a key that already exists replaces its state.
             fsmList[key] = fsm;
