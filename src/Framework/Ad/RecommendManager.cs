@@ -12,7 +12,7 @@ using System.Collections.Generic;
 namespace Client.Framework.Ad
 {
 	/// <summary>
-	/// Loads cross-promotion records from master data. Start, Update and Show are empty.
+	/// Loads cross-promotion records from master data. Start is empty.
 	/// </summary>
 	public class RecommendManager : SceneSingleton<RecommendManager>
 	{
@@ -39,6 +39,17 @@ namespace Client.Framework.Ad
 
 		void Update()
 		{	
+			if (!loaded) {
+				return;
+			}
+			timer += Time.deltaTime;
+			if (timer < interval) {
+				return;
+			}
+			timer = 0.0f;
+			if (otherDialog == null || !otherDialog.IsActive()) {
+				Show();
+			}
 		}
 
 		/// <summary>
@@ -78,6 +89,21 @@ namespace Client.Framework.Ad
 
 		public void Show()
 		{
+			// このアプリと前回出したもの以外から1つ選ぶ
+			List<RecommendModel> list = modelList.Where(m => m.bundle_id != bundleId && m.bundle_id != beforeId).ToList();
+			if (list.Count <= 0) {
+				return;
+			}
+			RecommendModel model = list[Random.Range(0, list.Count)];
+			beforeId = model.bundle_id;
+			dialog.Show("おすすめ", model.text, () =>
+			{
+				dialog.Hide();
+				Application.OpenURL(model.android_url);
+			}, () =>
+			{
+				dialog.Hide();
+			});
 		}
 
 	}

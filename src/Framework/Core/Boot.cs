@@ -30,6 +30,7 @@ namespace Client.Framework.Core
 			GameSingleton<InputManager>.Instance.Initialize();
 			GameSingleton<ResourceManager>.Instance.Initialize();
 			GameSingleton<SceneManager>.Instance.Initialize();
+			LoadMaster();
 
 			if (GameInitializeFunction != null) {
 				GameInitializeFunction();
@@ -39,8 +40,8 @@ namespace Client.Framework.Core
 		}
 
 		/// <summary>
-		/// Not called inside this class. Each step runs only after the previous one succeeds, and
-		/// recommendations are read only once all masters are loaded.
+		/// Each step runs only after the previous one succeeds, and recommendations are read only
+		/// once all masters are loaded.
 		/// </summary>
 		private void LoadMaster()
 		{

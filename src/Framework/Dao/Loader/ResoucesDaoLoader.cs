@@ -44,21 +44,21 @@ namespace Client.Framework.Dao.Loader
 		/// <param name="fileName">File name.</param>
 		public bool ExistFile( string fileName )
 		{
-			// File.Exists checks the disk path, not the Resources folder, so this may be false for
-			// assets that can still be loaded.
-			return File.Exists( GetFilePath( fileName ) );
+			return UnityEngine.Resources.Load<TextAsset>( GetFilePath( fileName ) ) != null;
 		}
 
 		/// <summary>
 		/// Resource masters ship with the build, so there is nothing to download and the callback
-		/// is never invoked.
+		/// is invoked at once.
 		/// </summary>
 		public void SaveRootMaster( Action onCompleted )
 		{
+			onCompleted();
 		}
 
 		public void SaveMaster( string file, Action onCompleted )
 		{
+			onCompleted();
 		}
 
 		/// <summary>

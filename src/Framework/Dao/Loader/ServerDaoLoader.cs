@@ -134,7 +134,7 @@ namespace Client.Framework.Dao.Loader
 				return;
 			}
 
-			string retString = string.Empty;
+			string retString = File.ReadAllText( path );
 
 			onLoaded( retString );
 		}
