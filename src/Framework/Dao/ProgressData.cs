@@ -44,7 +44,7 @@ namespace Client.Framework.Dao
 		public void ClearKey( string key )
 		{
 			//	キーが存在していたら
-			if( _progressDict.ContainsKey( key ) )
+			if( _GetProgressWork( key ) != null )
 			{
 				// Only these four saved values are reset; an empty type string is what marks the
 				// key as gone on the next lookup.
@@ -143,8 +143,8 @@ namespace Client.Framework.Dao
 				return false; 
 			}
 
-			// A Repeat timer with finish time 0 always reports finished.
-			return progress.finishTime <= Client.Framework.Core.Utility.GetUnixTime() ? true : false;
+			// A Repeat timer with finish time 0 never finishes.
+			return 0 < progress.finishTime && progress.finishTime <= Client.Framework.Core.Utility.GetUnixTime() ? true : false;
 		}
 
 		/// <summary>

@@ -153,7 +153,7 @@ namespace Client.Framework.Dao
             }
             else {
                 // 新規作成
-                _progressDict[keyType] = new ProgressWork(ProgressType.Once, finishTime, 0, 0);
+                _progressDict[keyType] = new ProgressWork(ProgressType.Once, currenTime, finishTime, 0);
                 AddKeyList(keyType);
             }
 
@@ -222,9 +222,9 @@ namespace Client.Framework.Dao
             int diff = GetDiffCount(_progressDict[key], currentTime);
 
             if (diff > 0) {
-                // Restarts from now, not from the last interval boundary, so leftover time is
-                // lost: a 60 s interval read at 150 s gives 2 and drops 30 s.
-                UpdateWork(_progressDict[key], key);
+                // Moves on by the counted intervals, so leftover time counts toward the next one:
+                // a 60 s interval read at 150 s gives 2 and restarts at 120 s.
+                UpdateWork(_progressDict[key], key, diff);
             }
 
             // Once finished, the timer is removed after this final count is taken.
@@ -264,8 +264,8 @@ namespace Client.Framework.Dao
         private int GetDiffCount(ProgressWork work, Int64 currentTime) 
         {
             if (work == null) return 0;
-            // With an interval of 0 the division gives infinity or NaN, and the int cast does not
-            // give a usable count.
+            // A one-shot counts 1 once its finish time has come.
+            if (work.type == ProgressType.Once) return work.finishTime <= currentTime ? 1 : 0;
             var diff = (float)(currentTime - work.startTime);
             return (int) Mathf.Floor(diff / work.interval);
         }
@@ -273,11 +273,11 @@ namespace Client.Framework.Dao
         /// <summary>
         /// タイマーワークを更新
         /// </summary>
-        private void UpdateWork(ProgressWork work, string key) 
+        private void UpdateWork(ProgressWork work, string key, int count) 
         {
             if (work == null) return;
 
-            Int64 startTime = Utility.GetUnixTime();
+            Int64 startTime = work.startTime + (Int64)(count * work.interval);
             work.startTime = startTime;
 
             UpdateSaveUserData(key, startTime);

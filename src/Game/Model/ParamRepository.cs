@@ -84,8 +84,8 @@ namespace Client.Game.Model
 
         public void UpdateStress(int newStress)
         {
-            _UpdateHeight(model.height);
-            _UpdateHungry(model.hungry);
+            _UpdateHeight(GetCurrentHeight());
+            _UpdateHungry(GetCurrentHungry());
             _UpdateStress(newStress);
             model.Save();
             _UpdateTime();
