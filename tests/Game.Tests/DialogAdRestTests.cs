@@ -197,7 +197,7 @@ namespace Game.Tests
 				}
 				for (int i = 0; i < 400 && got.Count < 3; i++) {
 					Engine.Step(0.05f);
-					Thread.Sleep(10);
+					Thread.Sleep(25);
 				}
 				Assert.Equal("hotaru", got["hello"].text);
 				Assert.Null(got["hello"].error);

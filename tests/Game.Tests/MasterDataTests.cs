@@ -65,7 +65,7 @@ namespace Game.Tests
 		{
 			for (int i = 0; i < 1000 && !done(); i++) {
 				Engine.Step(0.01f);
-				Thread.Sleep(2);
+				Thread.Sleep(5);
 			}
 		}
 

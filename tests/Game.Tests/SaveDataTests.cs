@@ -119,9 +119,12 @@ namespace Game.Tests
 		{
 			StepAchievement.Instance.Initialize();
 			int last = 0;
-			for (int i = 0; i < 24; i++) {
+			int bgmCount = new Client.Game.Scene.Main.MainScene().achivementBGMList.Count;
+			for (int i = 0; i < 23; i++) {
 				AchievementList step = StepAchievement.Instance.GetCurrentAchievement();
 				Assert.True(last < step.count);
+				// MainScene shows and plays the unlocked index from its lists.
+				Assert.True(step.index < (step.type == AchievementList.AchievementType.BGM ? bgmCount : Host.Scenes.HanabiCount));
 				Assert.False(StepAchievement.Instance.IsAchieved(step.count - 1));
 				Assert.True(StepAchievement.Instance.IsAchieved(step.count));
 				StepAchievement.Instance.Increment();
@@ -135,7 +138,7 @@ namespace Game.Tests
 				}
 			}
 			Assert.False(StepAchievement.Instance.IsAchieved(int.MaxValue));
-			Assert.Equal(1000, StepAchievement.Instance.GetCurrentAchievement().count);
+			Assert.Equal(900, StepAchievement.Instance.GetCurrentAchievement().count);
 		}
 	}
 }

@@ -67,7 +67,6 @@ namespace Client.Game.Service
       list.Add(new AchievementList(750, AchievementList.AchievementType.Hanabi, 11));
       list.Add(new AchievementList(800, AchievementList.AchievementType.BGM, 11));
       list.Add(new AchievementList(900, AchievementList.AchievementType.Hanabi, 12));
-      list.Add(new AchievementList(1000, AchievementList.AchievementType.BGM, 12));
       achievementList = list;
     }
 
