@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,11 +15,6 @@ namespace Game.Tests
 {
 	public class CatActorTests : EngineTest
 	{
-		internal static void Set(object target, string field, object value)
-		{
-			target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-		}
-
 		static GameObject Child(GameObject parent, string name, params System.Type[] components)
 		{
 			var go = new GameObject(name, components);
@@ -35,11 +29,11 @@ namespace Game.Tests
 			var param = new GameObject("CatParam", typeof(RectTransform));
 			var paramView = param.AddComponent<CatParamView>();
 			foreach (string f in new[] { "nameText", "weightText", "hungryText", "stressText" }) {
-				Set(paramView, f, Child(param, f, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
+				Host.Scenes.Set(paramView, f, Child(param, f, typeof(RectTransform), typeof(Text)).GetComponent<Text>());
 			}
 			foreach (string f in new[] { "nameObject", "paramObject", "hungryGuageSprite", "stressGuageSprite" }) {
 				GameObject go = Child(param, f, typeof(RectTransform));
-				Set(paramView, f, f.EndsWith("Object") ? (object)go : go.transform);
+				Host.Scenes.Set(paramView, f, f.EndsWith("Object") ? (object)go : go.transform);
 			}
 			Resources.Register("Prefabs/CatParam", param);
 
@@ -47,7 +41,7 @@ namespace Game.Tests
 			GameObject body = Child(cat, "model", typeof(BoxCollider), typeof(LegacyAnimationObserver));
 			body.GetComponent<BoxCollider>().size = new Vector3(200f, 200f, 200f);
 			var view = cat.AddComponent<CatView>();
-			Set(view, "paramViewPrefab", param);
+			Host.Scenes.Set(view, "paramViewPrefab", param);
 			view.animation = body.GetComponent<LegacyAnimationObserver>();
 			view.paramTransform = Child(cat, "param").transform;
 			view.scaleTransform = body.transform;

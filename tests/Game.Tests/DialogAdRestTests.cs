@@ -32,8 +32,8 @@ namespace Game.Tests
 		{
 			var go = new GameObject(name, typeof(RectTransform));
 			var dialog = go.AddComponent<T>();
-			CatActorTests.Set(dialog, "titleText", NewText("Title", go));
-			CatActorTests.Set(dialog, "messageText", NewText("Message", go));
+			Host.Scenes.Set(dialog, "titleText", NewText("Title", go));
+			Host.Scenes.Set(dialog, "messageText", NewText("Message", go));
 			go.SetActive(false);
 			return dialog;
 		}
@@ -61,13 +61,13 @@ namespace Game.Tests
 			var input = NewDialog<InputTextDialog>("Input");
 			var field = new GameObject("Field", typeof(RectTransform)).AddComponent<InputField>();
 			field.textComponent = NewText("Typed", field.gameObject);
-			CatActorTests.Set(input, "inputField", field);
-			CatActorTests.Set(input, "inputTextField", field.textComponent);
-			CatActorTests.Set(input, "defaultTextField", NewText("Default", input.gameObject));
+			Host.Scenes.Set(input, "inputField", field);
+			Host.Scenes.Set(input, "inputTextField", field.textComponent);
+			Host.Scenes.Set(input, "defaultTextField", NewText("Default", input.gameObject));
 			var controller = new GameObject("DialogController").AddComponent<DialogController>();
-			CatActorTests.Set(controller, "okDialog", ok);
-			CatActorTests.Set(controller, "yesNoDialog", yesNo);
-			CatActorTests.Set(controller, "inputDialog", input);
+			Host.Scenes.Set(controller, "okDialog", ok);
+			Host.Scenes.Set(controller, "yesNoDialog", yesNo);
+			Host.Scenes.Set(controller, "inputDialog", input);
 
 			var got = new List<string>();
 			controller.ShowOkDialog("A", "a", () => got.Add("A"));
@@ -149,10 +149,10 @@ namespace Game.Tests
 			foreach (string field in new[] { "AdTitle", "AdDescription", "AdSponcered" }) {
 				Text text = NewText(field, panel);
 				text.text = "placeholder";
-				CatActorTests.Set(ad, field, text);
+				Host.Scenes.Set(ad, field, text);
 				texts.Add(text);
 			}
-			CatActorTests.Set(ad, "AdImage", image);
+			Host.Scenes.Set(ad, "AdImage", image);
 			Engine.Step(0.02f);
 			Assert.True(panel.activeSelf);
 			// The stand-in's ad is blank and comes without an image.

@@ -27,7 +27,7 @@ namespace Game.Tests
 			const string sheet = "Sprites/Tiled/BgTiled";
 			SpriteAnimationTests.LoadSheet(sheet, "BgTiled_0", "BgTiled_1", "Water_1");
 			var mapView = new GameObject("Map").AddComponent<Map2DView>();
-			CatActorTests.Set(MapManager.Instance, "mapView", mapView);
+			Host.Scenes.Set(MapManager.Instance, "mapView", mapView);
 			MapManager.Instance.SetSpriteSheet("bg", sheet);
 
 			TiledMap map = MapManager.Instance.CreateWorldFromTextAsset(new TextAsset(Json));
