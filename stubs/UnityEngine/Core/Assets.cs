@@ -35,7 +35,6 @@ namespace UnityEngine
 		void Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; }
 
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void Apply() { }
 		// Reads the screen, which here is always blank (black).
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)

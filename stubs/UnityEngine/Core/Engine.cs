@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -419,13 +418,11 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		static readonly Stopwatch clock = Stopwatch.StartNew();
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 
 		internal static void Advance(float dt)
 		{
@@ -439,7 +436,6 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 	public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Application
@@ -451,13 +447,10 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor; } }
-		public static int targetFrameRate { get; set; } = -1;
 		/// <summary>OSXEditor, so the game takes its editor paths; env UNITY_PLATFORM (an enum name) overrides.</summary>
 		public static RuntimePlatform platform { get { return Env("UNITY_PLATFORM", RuntimePlatform.OSXEditor); } }
 		/// <summary>Japanese; env UNITY_SYSTEM_LANGUAGE (an enum name) overrides.</summary>
 		public static SystemLanguage systemLanguage { get { return Env("UNITY_SYSTEM_LANGUAGE", SystemLanguage.Japanese); } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		static T Env<T>(string name, T fallback) where T : struct
 		{
@@ -506,6 +499,5 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 1136;
-		public static float dpi { get { return 326f; } }
 	}
 }

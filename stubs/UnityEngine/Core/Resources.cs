@@ -87,7 +87,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static void UnloadUnusedAssets() { }
 
 		// .json/.txt/.bytes/.csv/.xml: TextAsset; .wav/.ogg/.mp3: AudioClip; .png/.jpg: Texture2D, or a Sprite of the
 		// whole image when a Sprite is asked for. Each file gives the same object every time.

@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -37,7 +36,6 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
@@ -70,10 +68,7 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return par == null ? this : par.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (t == p) return true; return false; }
 		// A child by name, or a path "child/grandchild" (inactive children included).
 		public Transform Find(string name)
 		{
@@ -86,21 +81,6 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string name) { return Find(name); }
 
-		IList<Transform> Siblings { get { return par != null ? par.children : (IList<Transform>)Engine.Roots.Select(g => g.transform).ToList(); } }
-		public int GetSiblingIndex() { return Siblings.IndexOf(this); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetSiblingIndex(int index)
-		{
-			List<Transform> list = par != null ? par.children : null;
-			if (list == null) {
-				Engine.objects.Remove(gameObject);
-				Engine.objects.Insert(Mathf.Clamp(index == 0 ? 0 : Engine.objects.Count, 0, Engine.objects.Count), gameObject);
-				return;
-			}
-			list.Remove(this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
 	}
 
 	// Anchors, pivot and sizeDelta as in Unity; anchoredPosition is the pivot relative to the anchor reference point

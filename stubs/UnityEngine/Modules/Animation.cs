@@ -52,11 +52,6 @@ namespace UnityEngine
 		ClipRun run;
 		readonly List<string> triggers = new List<string>();
 
-		public static void RegisterClip(string stateOrClipName, float length, params string[] eventFunctionNames)
-		{
-			AnimationClipRegistry.Register(stateOrClipName, length, eventFunctionNames);
-		}
-
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
 			run = AnimationClipRegistry.Start(stateName, normalizedTime);

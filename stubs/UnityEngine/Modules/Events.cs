@@ -48,7 +48,6 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) { }
 
 		public Vector2 position { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 
 	public interface IEventSystemHandler { }
