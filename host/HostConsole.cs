@@ -8,8 +8,6 @@ using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
-using Client.Framework.Core;
-using Client.Framework.Sounds;
 using Client.Framework.View;
 using Client.Game.View;
 
