@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,11 +35,7 @@ namespace Game.Tests
 
 		protected static object Get(object target, string field)
 		{
-			for (Type type = target.GetType(); type != null; type = type.BaseType) {
-				FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (info != null) return info.GetValue(target);
-			}
-			throw new MissingFieldException(target.GetType().Name, field);
+			return Scenes.Field(target, field).GetValue(target);
 		}
 
 		/// <summary>Starts as the host does; Boot runs once a process, so it is made new for each start. Masters come
