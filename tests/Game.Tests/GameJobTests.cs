@@ -374,6 +374,9 @@ namespace Game.Tests
 			Do("press ResetButton", "press YesButton", "press YesButton", "wait 2");
 			Assert.Equal("MainScene", Application.loadedLevelName);
 			Assert.Contains("Count: 9 匹", Screen);
+			// SaveClear empties the interstitial time: if the Unix second turns before the load, an interstitial runs
+			// and its dialog comes before the tutorial.
+			if (Screen.Contains("時間を2分短縮しました!")) Do("press OkButton", "wait 1");
 			Assert.Contains("【チュートリアル】", Screen);
 			Assert.Equal(0, SavedInt(GameConfig.SaveKey.AchievementHanabi));
 		}

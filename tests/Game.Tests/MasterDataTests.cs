@@ -9,8 +9,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using Host;
 using Client.Framework.Ad;
 using Client.Framework.Core;
 using Client.Framework.Dao;
@@ -32,6 +32,8 @@ namespace Game.Tests
 		[ModuleInitializer]
 		internal static void UseTestProxy() { HttpClient.DefaultProxy = proxy; }
 
+		internal static void NoServer() { proxy.Address = new Uri("http://127.0.0.1:" + FreePort()); }
+
 		static int FreePort()
 		{
 			var l = new TcpListener(IPAddress.Loopback, 0);
@@ -42,7 +44,7 @@ namespace Game.Tests
 		}
 
 		// The master server stand-in, started once in this process, serves exactly these files from now on.
-		static void Serve(params string[] nameAndJson)
+		internal static void Serve(params string[] nameAndJson)
 		{
 			if (served == null) {
 				served = Directory.CreateTempSubdirectory("masters").FullName;
@@ -58,10 +60,10 @@ namespace Game.Tests
 			proxy.Address = new Uri("http://127.0.0.1:" + port);
 		}
 
-		static string Asset(string name) { return Resources.Load<TextAsset>("Texts/Master/" + name).text; }
+		internal static string Asset(string name) { return Resources.Load<TextAsset>("Texts/Master/" + name).text; }
 
 		// Frames in real time, so that the HTTP answers come in between them.
-		static void Until(Func<bool> done)
+		internal static void Until(Func<bool> done)
 		{
 			for (int i = 0; i < 1000 && !done(); i++) {
 				Engine.Step(0.01f);
@@ -78,13 +80,13 @@ namespace Game.Tests
 		}
 
 		// A boot of the game (Boot runs once a process, so it is made new), MasterManager's serverMode set as the
-		// scene file sets it.
+		// scene file sets it; the server loader's masters are in the heap when LoadAll is done.
 		static void BootMasters(bool serverMode = true)
 		{
 			typeof(MasterManager).GetField("serverMode", Any).SetValue(Masters, serverMode);
 			typeof(Boot).GetField("isInitialized", Any).SetValue(Boot.Instance, false);
 			Boot.Instance.Initialize(null);
-			Until(() => Records() != null);
+			Until(() => Masters.Loaded && (serverMode || Records() != null));
 		}
 
 		// A new run of the game on the same device: new objects and heap, the saved data kept.
@@ -104,6 +106,12 @@ namespace Game.Tests
 		public void ServerMode_LoadsEveryMasterAndFetchesOnlyChangedVersions()
 		{
 			string root = Asset("RootMaster"), changed = "[{\"id\": 7, \"bundle_id\": \"com.example.new\", \"lot\": 30}]";
+			// A failed download keeps no version, so the next sync fetches that master.
+			Serve("RootMaster", root);
+			BootMasters();
+			Assert.Null(Records());
+
+			Restart();
 			Serve("RootMaster", root, "RecommendMaster", Asset("RecommendMaster"));
 			BootMasters();
 			AssertAssetMasters();
@@ -131,63 +139,11 @@ namespace Game.Tests
 			Assert.False(Directory.Exists(Path.Combine(dataPath, "Master")));
 		}
 
-		static YesNoDialog Dialog(string name, bool active)
-		{
-			var go = new GameObject(name, typeof(RectTransform), typeof(Image));
-			var dialog = go.AddComponent<YesNoDialog>();
-			foreach (string f in new[] { "titleText", "messageText" }) {
-				var text = new GameObject(f, typeof(RectTransform), typeof(Text));
-				text.transform.SetParent(go.transform);
-				typeof(TextDialog).GetField(f, Any).SetValue(dialog, text.GetComponent<Text>());
-			}
-			go.SetActive(active);
-			return dialog;
-		}
-
-		[Fact]
-		public void Recommendation_ShowsAnotherAppEachIntervalAndYesOpensIt()
-		{
-			var dialog = Dialog("RecommendDialog", false);
-			var other = Dialog("OtherDialog", true);
-			var manager = new GameObject("RecommendManager").AddComponent<RecommendManager>();
-			typeof(RecommendManager).GetField("dialog", Any).SetValue(manager, dialog);
-			manager.SetOtherDialog(other);
-			Serve("RootMaster", Asset("RootMaster"), "RecommendMaster", Asset("RecommendMaster").Replace("180", "10"));
-			BootMasters();
-			Text message = dialog.GetComponentsInChildren<Text>(true)[1];
-
-			Run(12f);
-			Assert.False(dialog.IsActive());
-
-			other.gameObject.SetActive(false);
-			UnityEngine.Random.seed = 1;
-			var shown = new List<string>();
-			for (int i = 0; i < 4; i++) {
-				Run(10f);
-				Assert.True(dialog.IsActive());
-				RecommendModel model = Records().Single(r => r.text == message.text);
-				Assert.NotEqual(shown.LastOrDefault(), model.bundle_id);
-				shown.Add(model.bundle_id);
-				var output = new StringWriter();
-				TextWriter console = Console.Out;
-				Console.SetOut(output);
-				try {
-					dialog.OnClickedYesButton();
-				} finally {
-					Console.SetOut(console);
-				}
-				Assert.Equal("OpenURL: " + model.android_url, output.ToString().Trim());
-				Run(1f);
-				Assert.False(dialog.IsActive());
-			}
-			Assert.Equal(new[] { "com.example.cat", "com.example.fish" }, shown.Distinct().OrderBy(s => s));
-		}
-
 		[Fact]
 		public void MasterErrors_NoServerMissingOutsideAndUnknownMasters()
 		{
 			// No server and no saved copy: the root is reported missing.
-			proxy.Address = new Uri("http://127.0.0.1:" + FreePort());
+			NoServer();
 			bool? rootLoaded = null;
 			Masters.Initialize();
 			Masters.LoadRootMaster(result => rootLoaded = result);
@@ -210,6 +166,60 @@ namespace Game.Tests
 			Assert.Empty(Directory.GetFiles(dataPath, "Evil*", SearchOption.AllDirectories));
 			Assert.Contains("Unknown Classが定義されてない", errors[0]);
 			Assert.DoesNotContain(errors, e => e.Contains("Missing") || e.Contains("Evil"));
+		}
+	}
+
+	/// <summary>Recommendations as the game shows them: the host's main scene, masters from the server stand-in.</summary>
+	public class RecommendationTests : GameTest
+	{
+		void StartWithServer(Func<bool> loaded)
+		{
+			Start(true, false);
+			Scenes.Set(MasterManager.Instance, "serverMode", true);
+			MasterDataTests.Until(() => Main != null && loaded());
+		}
+
+		[Fact]
+		public void Recommendation_ShowsAnotherAppEachIntervalYesOpensItNoClosesIt()
+		{
+			var errors = new List<string>();
+			Application.LogCallback onLog = (condition, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(condition); };
+			Application.logMessageReceived += onLog;
+			var output = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(output);
+			try {
+				MasterDataTests.NoServer();
+				StartWithServer(() => true);
+				Do("wait 12");
+				Assert.DoesNotContain("おすすめ", Screen);
+
+				Engine.Reset();
+				MasterDataTests.Serve("RootMaster", MasterDataTests.Asset("RootMaster"), "RecommendMaster", MasterDataTests.Asset("RecommendMaster").Replace("180", "10"));
+				StartWithServer(() => MasterManager.Instance.Loaded);
+				List<RecommendModel> records = MasterManager.Instance.Get<RecommendMaster>().GetAllRecord<RecommendModel>();
+				// Another dialog that is up holds the recommendation back.
+				UnityEngine.Object.FindObjectOfType<RecommendManager>().SetOtherDialog(Main.okDialog);
+				SceneSingleton<DialogController>.Instance.ShowOkDialog("", "other");
+				Do("wait 10");
+				Assert.DoesNotContain("おすすめ", Screen);
+				Do("press OkButton");
+				var shown = new List<RecommendModel>();
+				foreach (string button in new[] { "YesButton", "NoButton" }) {
+					Do("wait 10");
+					Assert.Contains("Title: おすすめ", Screen);
+					shown.Add(records.Single(r => Screen.Contains("Message: " + r.text + "\n")));
+					output.GetStringBuilder().Clear();
+					Do("press " + button, "wait 0.5");
+					Assert.DoesNotContain("おすすめ", Screen);
+					Assert.Equal(button == "YesButton" ? "OpenURL: " + shown.Last().android_url : "", output.ToString().Trim());
+				}
+				Assert.Equal(new[] { "com.example.cat", "com.example.fish" }, shown.Select(r => r.bundle_id).OrderBy(id => id));
+			} finally {
+				Console.SetOut(console);
+				Application.logMessageReceived -= onLog;
+			}
+			Assert.Empty(errors);
 		}
 	}
 }

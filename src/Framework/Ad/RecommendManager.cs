@@ -12,7 +12,9 @@ using System.Collections.Generic;
 namespace Client.Framework.Ad
 {
 	/// <summary>
-	/// Loads cross-promotion records from master data. Start is empty.
+	/// Loads cross-promotion records from master data and shows another app in the dialog each
+	/// interval. Start reads the masters when they are already loaded; Boot calls Initialize when
+	/// they load later.
 	/// </summary>
 	public class RecommendManager : SceneSingleton<RecommendManager>
 	{
@@ -35,6 +37,9 @@ namespace Client.Framework.Ad
 
 		void Start()
 		{
+			if (MasterManager.Instance.Loaded) {
+				Initialize();
+			}
 		}
 
 		void Update()

@@ -13,6 +13,7 @@ namespace Client.Framework.Dao
 		/// <summary>
 		/// RootMasterの一覧のうち、前回取得したものとバージョンが違うマスター(forceUpdateなら全て)を
 		/// 1つずつ保存してからonSyncedを呼ぶ
+		/// 保存できなかったもののバージョンは記録せず、次の同期で取り直す
 		/// </summary>
 		IEnumerator _SyncServer( Action onSynced, bool forceUpdate )
 		{
@@ -30,7 +31,11 @@ namespace Client.Framework.Dao
 				{
 					yield return null;
 				}
-				UserData.Instance.SetInt( key, master.version );
+				// SaveMaster calls back on a failed download too: only a saved file keeps its version
+				if( daoLoader.ExistFile( master.master_name ) )
+				{
+					UserData.Instance.SetInt( key, master.version );
+				}
 			}
 			onSynced();
 		}

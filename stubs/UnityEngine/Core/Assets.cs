@@ -13,7 +13,6 @@ namespace UnityEngine
 		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		public TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -102,27 +101,19 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture == null ? "" : texture.name };
+			return new Sprite { name = texture == null ? "" : texture.name };
 		}
 	}
 
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int channels { get; private set; }
-		public int frequency { get; private set; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
 		}
 
 		// The length comes from a WAV header; other formats are not decoded and get length 0.
@@ -137,7 +128,7 @@ namespace UnityEngine
 					if (id == "data") return Create(name, Math.Min(size, d.Length - i - 8) / Math.Max(1, ch * bits / 8), ch, rate, false);
 				}
 			}
-			return new AudioClip { name = name, channels = 1, frequency = 44100 };
+			return new AudioClip { name = name };
 		}
 	}
 

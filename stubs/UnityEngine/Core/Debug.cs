@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, message, ""); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? ""); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void Break() { }
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop (the Unity engine is not available here): the scene, the lifecycle
-// messages (found by name on the runtime type, private ones included), coroutines, Invoke, the destroy queue,
+// messages (found by name on the runtime type, private ones included), coroutines, the destroy queue,
 // Instantiate and scene loads. The host drives it with Engine.Step; Time, Application and Screen go with it.
 using System;
 using System.Collections;
@@ -12,7 +12,6 @@ namespace UnityEngine
 {
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal readonly float seconds;
@@ -30,7 +29,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal object waitingFor;
 		internal int yieldFrame, endOfFrame;
 		internal float yieldTime;
@@ -41,13 +39,10 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static string pendingLevel;
 		static bool inEndOfFrame;
-
-		internal class Invocation { public MonoBehaviour owner; public string method; public float due, rate; }
 
 		/// <summary>Set by the host: builds the named scene (called by Application.LoadLevel).</summary>
 		public static Action<string> SceneBuilder;
@@ -62,7 +57,7 @@ namespace UnityEngine
 		/// <summary>Every GameObject of the scene in creation order.</summary>
 		public static IList<GameObject> AllObjects { get { return objects.ToList(); } }
 
-		/// <summary>One frame: Start, Update, coroutines and Invoke, LateUpdate, OnGUI, WaitForEndOfFrame, destroys, scene load.</summary>
+		/// <summary>One frame: Start, Update, coroutines, LateUpdate, OnGUI, WaitForEndOfFrame, destroys, scene load.</summary>
 		public static void Step(float deltaTime)
 		{
 			InFrame = true;
@@ -73,17 +68,10 @@ namespace UnityEngine
 					if (b.started || !b.isActiveAndEnabled) continue;
 					b.started = true;
 					var r = Call(b, "Start") as IEnumerator;
-					if (r != null && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, r, "Start");
+					if (r != null && b is MonoBehaviour) StartCoroutine((MonoBehaviour)b, r);
 				}
 				Send("Update", true);
 				RunCoroutines(false);
-				foreach (Invocation i in invokes.ToArray()) {
-					if (i.due > Time.time || !invokes.Contains(i) || !i.owner) continue;
-					if (i.rate > 0) i.due += i.rate; else invokes.Remove(i);
-					MethodInfo m = FindMethod(i.owner.GetType(), i.method, 0);
-					if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
-					else Invoke(i.owner, m, null);
-				}
 				Send("LateUpdate", true);
 				Send("OnGUI", true);
 				inEndOfFrame = true;
@@ -111,7 +99,6 @@ namespace UnityEngine
 			for (int i = 0; i < 5 && objects.Count > 0; i++) foreach (GameObject g in Roots) DestroyNow(g);
 			objects.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			destroyQueue.Clear();
 			pendingLevel = null;
 			CreatingPrefab = false;
@@ -240,20 +227,19 @@ namespace UnityEngine
 			foreach (Component c in list) {
 				c.destroyed = true;
 				StopCoroutines(r => r.owner == c);
-				invokes.RemoveAll(i => i.owner == c);
 			}
 			foreach (GameObject g in gos) { g.destroyed = true; objects.Remove(g); }
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.gameObject != null && !owner.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Resume(c);
 			return c;
@@ -305,7 +291,7 @@ namespace UnityEngine
 			}
 			object w = c.routine.Current;
 			var nested = w as IEnumerator;
-			if (nested != null && !(w is CustomYieldInstruction)) w = StartCoroutine(c.owner, nested, null);
+			if (nested != null && !(w is CustomYieldInstruction)) w = StartCoroutine(c.owner, nested);
 			c.waitingFor = w;
 			c.yieldFrame = Time.frameCount;
 			c.yieldTime = Time.time;
@@ -343,7 +329,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
-			var g = new GameObject(src.name, true) { tag = src.tag, layer = src.layer };
+			var g = new GameObject(src.name, true) { tag = src.tag };
 			g.activeSelfFlag = src.activeSelfFlag;
 			map[src] = g;
 			Transform st = src.transform, t = (Transform)ReplaceTransform(g, st.GetType());
@@ -421,7 +407,7 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float timeScale { get; set; } = 1f;
+		public static float timeScale { get; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
@@ -431,7 +417,7 @@ namespace UnityEngine
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
-		internal static void Reset() { time = deltaTime = unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = unscaledDeltaTime = 0f; frameCount = 0; }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }

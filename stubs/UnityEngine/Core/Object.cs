@@ -52,14 +52,7 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, null, null, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, null, null, parent, worldPositionStays); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation, null, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, position, rotation, parent, true); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
 	}
 
 	public class Component : Object
@@ -70,7 +63,6 @@ namespace UnityEngine
 		public Transform transform { get { return go == null ? null : go.transform; } }
 		public override string name { get { return go == null ? base.name : go.name; } set { if (go == null) base.name = value; else go.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -79,11 +71,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -106,24 +93,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1) ?? Engine.FindMethod(GetType(), methodName, 1);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
-		}
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.owner == this && c.routine == routine); }
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName); }
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, rate = repeatRate }); }
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
 
 	public sealed class GameObject : Object
@@ -147,8 +117,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return (Transform)comps[0]; } }
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
-		public bool CompareTag(string tag) { return this.tag == tag; }
 		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
@@ -181,9 +149,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return comps.OfType<T>().FirstOrDefault(); }
 		public Component GetComponent(Type type) { return comps.FirstOrDefault(type.IsInstanceOfType); }
-		public Component GetComponent(string type) { return comps.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return comps.OfType<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return comps.Where(type.IsInstanceOfType).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -200,19 +166,8 @@ namespace UnityEngine
 			found.AddRange(t.gameObject.comps.OfType<T>());
 			foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, found);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent) {
-				if (!t.gameObject.activeInHierarchy) continue;
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		// Calls the method (private ones too) on every MonoBehaviour of this object; nothing on an inactive object.
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

@@ -31,11 +31,7 @@ namespace UnityEngine
 			get { return par == null ? lr : par.rotation * lr; }
 			set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 
 		public Transform parent { get { return par; } set { SetParent(value, true); } }
@@ -67,7 +63,6 @@ namespace UnityEngine
 			if (p != null) p.children.Add(this);
 		}
 
-		public Transform root { get { return par == null ? this : par.root; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		// A child by name, or a path "child/grandchild" (inactive children included).
 		public Transform Find(string name)

@@ -48,7 +48,6 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		ClipRun run;
 		readonly List<string> triggers = new List<string>();
 
@@ -69,7 +68,7 @@ namespace UnityEngine
 				run = AnimationClipRegistry.Start(trigger, 0f);
 			}
 			ClipRun r = run;
-			if (r != null && r.Advance(Time.deltaTime * speed, gameObject) && run == r) run = null;
+			if (r != null && r.Advance(Time.deltaTime, gameObject) && run == r) run = null;
 		}
 
 		// Like Unity, a disabled animator starts over from nothing when it is enabled again.
@@ -84,8 +83,6 @@ namespace UnityEngine
 	{
 		ClipRun run;
 
-		public bool isPlaying { get { return run != null; } }
-
 		public bool Play(string animation)
 		{
 			run = AnimationClipRegistry.Start(animation, 0f);
@@ -94,7 +91,6 @@ namespace UnityEngine
 
 		public void CrossFade(string animation) { Play(animation); }
 		public bool IsPlaying(string name) { return run != null && run.name == name; }
-		public void Stop() { run = null; }
 
 		void Update()
 		{

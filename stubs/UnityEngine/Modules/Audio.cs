@@ -6,7 +6,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop, mute;
-		public float volume = 1f, pitch = 1f, time;
+		public float volume = 1f, time;
 
 		public bool isPlaying { get; private set; }
 
@@ -26,7 +26,7 @@ namespace UnityEngine
 		{
 			if (!isPlaying) return;
 			if (clip == null) { Stop(); return; }
-			time += Time.unscaledDeltaTime * pitch;
+			time += Time.unscaledDeltaTime;
 			if (time < clip.length) return;
 			if (loop && clip.length > 0f) time %= clip.length;
 			else Stop();

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Events (UnityEvent, UnityAction) and UnityEngine.EventSystems (EventSystem,
-// PointerEventData, IPointerClickHandler) (the Unity engine is not available here).
+// PointerEventData) (the Unity engine is not available here).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -12,10 +12,8 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> calls = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
-		// Listeners added or removed while invoking take effect on the next Invoke.
+		// Listeners added while invoking take effect on the next Invoke.
 		public void Invoke()
 		{
 			foreach (UnityAction call in calls.ToArray()) call();
@@ -27,8 +25,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{
@@ -49,7 +45,4 @@ namespace UnityEngine.EventSystems
 
 		public Vector2 position { get; set; }
 	}
-
-	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 }

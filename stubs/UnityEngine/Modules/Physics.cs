@@ -13,16 +13,11 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
-		public float distance { get; set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public abstract class Collider : Component
@@ -72,7 +67,7 @@ namespace UnityEngine
 				float d;
 				if (c.enabled && c.Intersect(ray, out d) && d <= best) {
 					best = d;
-					hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(d), distance = d };
+					hitInfo = new RaycastHit { collider = c };
 				}
 			}
 			return hitInfo.collider != null;

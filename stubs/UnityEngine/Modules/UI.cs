@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.UI's Graphic, Text, Image, RawImage, Selectable, Button and InputField and
 // UnityEngine's Canvas (the Unity engine is not available here): the components hold what they would draw.
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -40,25 +39,13 @@ namespace UnityEngine.UI
 
 	public class Selectable : Behaviour
 	{
-		public bool interactable = true;
-
-		public bool IsInteractable()
-		{
-			return interactable && enabled && gameObject.activeInHierarchy;
-		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-		// A click reaches the listeners only on an active, interactable button, as in Unity.
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (IsInteractable()) onClick.Invoke();
-		}
 	}
 
 	public class InputField : Selectable

@@ -20,7 +20,7 @@ namespace UnityEngine
 		byte[] body = new byte[0];
 		string failure;
 
-		public string url { get; private set; }
+		readonly string url;
 
 		public WWW(string url) : this(url, (HttpContent)null) { }
 		public WWW(string url, WWWForm form) : this(url, form.Content()) { }
