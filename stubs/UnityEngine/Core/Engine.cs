@@ -299,7 +299,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool worldPositionStays)
+		internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -314,15 +314,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> pair in map.ToArray()) {
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 			}
-			Transform rt = root.transform;
-			if (parent != null) {
-				rt.SetParentRaw(parent);
-				if (worldPositionStays && position == null) {
-					rt.position = src.transform.position;
-					rt.rotation = src.transform.rotation;
-				}
-			}
-			if (position != null) { rt.position = position.Value; rt.rotation = rotation.Value; }
+			root.transform.position = position;
+			root.transform.rotation = rotation;
 			if (root.activeInHierarchy && !root.isPrefab) ActivationChanged(root, true);
 			return (Object)map[original];
 		}
