@@ -14,7 +14,7 @@ namespace DG.Tweening
 	{
 		internal Ease ease = Ease.OutQuad;	// DOTween's default ease
 		internal TweenCallback onComplete;
-		readonly UnityEngine.Object target;
+		internal readonly UnityEngine.Object target;
 		readonly Func<Vector3> getter;
 		readonly Action<Vector3> setter;
 		readonly Vector3 end;
@@ -30,13 +30,7 @@ namespace DG.Tweening
 
 		internal void Pause() { playing = false; }
 
-		// Back to the start values and playing again, as DOTween's Restart.
-		internal void Restart()
-		{
-			elapsed = 0f;
-			playing = true;
-			if (started) setter(start);
-		}
+		internal void Play() { playing = true; }
 
 		// Advances the tween; false once it is over (completed, or its target was destroyed).
 		internal bool Step(float dt)
@@ -82,12 +76,13 @@ namespace DG.Tweening
 			return tweens.Count;
 		}
 
-		public static int RestartAll(bool includeDelay = true)
+		public static int PlayAll()
 		{
-			EnsureRunner();
-			foreach (var t in tweens) t.Restart();
+			foreach (var t in tweens) t.Play();
 			return tweens.Count;
 		}
+
+		internal static int Kill(UnityEngine.Object target) { return tweens.RemoveAll(t => t.target == target); }
 
 		internal static T Add<T>(T tween) where T : Tween
 		{
@@ -119,6 +114,8 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		public static int DOKill(this Component target) { return DOTween.Kill(target); }
+
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
 		{
 			return DOTween.Add(new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, duration));

@@ -95,6 +95,14 @@ namespace Game.Tests
 			Assert.Equal("CatIdle", cat.state.stateName);
 			Assert.Equal("タマ", GameObject.Find("nameText").GetComponent<Text>().text);
 			Assert.Equal("おなか30%", GameObject.Find("hungryText").GetComponent<Text>().text);
+			// Once the idle clip has ended, the next pick waits for its idle time, not for the next frame.
+			int picks = 0;
+			Random.seed = 1;	// the first pick, when the clip ends, is an idle animation
+			for (float last = cat.idleTime, t = 0f; t < 1.4f && cat.state.stateName == "CatIdle"; t += 0.05f, last = cat.idleTime) {
+				Frames(cat, 0.05f);
+				if (cat.state.stateName != "CatIdle" || Mathf.Abs(cat.idleTime - (last - 0.05f)) > 0.001f) picks++;
+			}
+			Assert.Equal(1, picks);
 			AssertInOrder(Frames(cat, 8f), "CatIdle", "CatMove", "CatIdle");
 
 			var food = new GameObject("Food").AddComponent<FoodActor>();

@@ -89,6 +89,12 @@ namespace Game.Tests
 			}
 			Run(0.5f);
 			Assert.Equal(new[] { "A", "B", "C", "D", "E" }, shown);
+			// Shown again while its hide still runs, a dialog stays open.
+			ok.Show("F", "f", null);
+			ok.OnClickedOkButton();
+			ok.Show("G", "g", null);
+			Run(0.5f);
+			Assert.True(ok.gameObject.activeSelf);
 			Assert.Equal(new[] { "A", "B1", "C0", "D1Mike", "E0" }, got);
 			Assert.False(controller.IsActive());
 		}
@@ -108,6 +114,14 @@ namespace Game.Tests
 			Assert.Equal(3, closed);
 			Assert.Equal(new[] { "AppLovinPlugin", "UnityAdsPlugin", "AppLovinPlugin" },
 				logs.Where(l => l.StartsWith("index:")).Select(l => l.Substring(l.IndexOf("PliginName:") + 11).Split(' ')[0]));
+			// A skipped or failed Unity Ads video ends the play too, without the caller's reward.
+			var unityAds = Object.FindObjectOfType<UnityAdsPlugin>();
+			foreach (var result in new[] { UnityEngine.Advertisements.ShowResult.Skipped, UnityEngine.Advertisements.ShowResult.Failed }) {
+				typeof(AdVideoController).GetProperty("playing").SetValue(videos, true);
+				typeof(UnityAdsPlugin).GetMethod("UnityAdMovieResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(unityAds, new object[] { result });
+				Assert.False(videos.playing);
+			}
+			Assert.Equal(3, closed);
 		}
 
 		[Fact]
@@ -204,6 +218,8 @@ namespace Game.Tests
 				Assert.StartsWith("404", got["missing"].error);
 				Assert.False(got["slow"].isDone);
 				Assert.True(Time.time >= 5f);
+				// The timed-out request is logged as an error, not as a success.
+				Assert.Equal(new[] { "WWW Success: hotaru" }, logs.Where(l => l.StartsWith("WWW Success")));
 			} finally {
 				server.Stop();
 				if (proxy != null) proxy.BypassProxyOnLocal = bypass;

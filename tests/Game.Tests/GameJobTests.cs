@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -145,17 +146,34 @@ namespace Game.Tests
 			Assert.True(((GoogleMobileAds.Api.BannerView)Get(AdMob.Instance, "banner")).IsVisible);
 			Assert.True(AdVideoController.Instance.IsReady());
 
+			// A second Load during the fade-out loads the scene at once, and only once.
+			SceneManager.Instance.Load("MainScene");
+			Run(0.4f, 1f / 30f);
+			SceneManager.Instance.Load("MainScene");
+			MainScene loaded = Main;
+			Run(2f, 1f / 30f);
+			Assert.Same(loaded, Main);
+
 			// Only the first launch sets the defaults.
 			SoundManager.Instance.volume.SE = 0.75f;
+			SoundManager.Instance.volume.Mute = true;
 			Restart();
 			Assert.Equal(0.75f, SoundManager.Instance.volume.SE);
+			Assert.True(SoundManager.Instance.volume.Mute);
 			Assert.Equal(2, SavedInt(GameConfig.SaveKey.StartUp));
 		}
 
 		[Fact]
 		public void VillageStartShowsTheVillageAndLaterStartsReportTimeAway()
 		{
-			Start();
+			// The start day is saved under one locale (its own calendar and date form) and read under another.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+			try {
+				Start();
+			} finally {
+				CultureInfo.CurrentCulture = culture;
+			}
 			string screen = Screen;
 			foreach (string line in new[] { "VillageName: ホタルの里", "Count: 9 匹", "Dust: 30 %", "[DustButton]", "[MenuButton]", "[TwitterButton]", "field: 6 dust", "BGM: morionagarerukawa (volume 50%)" }) {
 				Assert.Contains(line, screen);
@@ -167,6 +185,7 @@ namespace Game.Tests
 			Restart();
 			Assert.Contains("Title: 【おかえりなさい！】 / Message: 前回からホタルが2匹増えました！", Screen.Replace("\n", " / "));
 			Assert.Contains("Count: 11 匹", Screen);
+			Assert.InRange((int)Get(Main, "totalDays"), 1, 2);
 
 			SavedAway(200000);
 			Restart();
@@ -308,6 +327,15 @@ namespace Game.Tests
 			}
 			Do("press CloseButton");
 			Assert.DoesNotContain("SEVolumeText", Screen);
+
+			// Opened again with an open clip that ends with AnimationEnd, the menu stays open.
+			AnimationClipRegistry.Register("Open", 0.3f, "AnimationEnd");
+			try {
+				Do("press MenuButton", "wait 1");
+				Assert.Contains("SEVolumeText", Screen);
+			} finally {
+				AnimationClipRegistry.Register("Open", 0.3f);
+			}
 		}
 
 		[Fact]
@@ -417,7 +445,7 @@ namespace Game.Tests
 			var logs = new List<string>();
 			Application.logMessageReceived += (c, s, t) => logs.Add(c);
 			Away(3600);
-			UserData.Instance.SetString(GameConfig.SaveKey.StartDay.ToString(), DateTime.Now.AddDays(-3).ToShortDateString());
+			UserData.Instance.SetString(GameConfig.SaveKey.StartDay.ToString(), DateTime.Now.AddDays(-3).ToString("d", CultureInfo.InvariantCulture));
 			Do("resume");
 			Assert.Contains("Message: 前回からホタルが2匹増えました！", Screen);
 			Assert.Contains("imobile intersticial closed:YOUR_IMOBILE_ANDROID_TEXT_POPUP_SPOT_ID", logs);
@@ -425,6 +453,20 @@ namespace Game.Tests
 			Do("press OkButton");
 			Assert.Contains("ホタルが10匹になりました！", Screen);
 			Assert.Equal(3, native.calls.Count);
+
+			// A tween paused in the background goes on from where it was, also back from an interstitial.
+			var okDialog = (TextDialog)Get(DialogController.Instance, "okDialog");
+			foreach (bool interstitial in new[] { false, true }) {
+				for (int i = 0; i < 5 && Screen.Contains("[OkButton]"); i++) Do("press OkButton", "wait 0.5");
+				DialogController.Instance.ShowOkDialog("", "tween");
+				for (int i = 0; i < 3; i++) Engine.Step(1f / 30f);
+				float scale = okDialog.transform.localScale.x;
+				AdMob.Instance.interstitialShow = AdMob.Instance.adMobInter = interstitial;
+				Engine.SendApplicationPause(true);
+				Engine.SendApplicationPause(false);
+				Engine.Step(1f / 30f);
+				Assert.InRange(okDialog.transform.localScale.x, scale + 0.01f, 1f);
+			}
 		}
 
 		[Fact]

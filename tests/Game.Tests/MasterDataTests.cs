@@ -14,6 +14,7 @@ using Host;
 using Client.Framework.Ad;
 using Client.Framework.Core;
 using Client.Framework.Dao;
+using Client.Framework.Resource;
 using Client.Game.Dialog;
 using Client.Game.Model.Master;
 
@@ -80,13 +81,13 @@ namespace Game.Tests
 		}
 
 		// A boot of the game (Boot runs once a process, so it is made new), MasterManager's serverMode set as the
-		// scene file sets it; the server loader's masters are in the heap when LoadAll is done.
+		// scene file sets it; the masters are in the heap once Loaded is true.
 		static void BootMasters(bool serverMode = true)
 		{
 			typeof(MasterManager).GetField("serverMode", Any).SetValue(Masters, serverMode);
 			typeof(Boot).GetField("isInitialized", Any).SetValue(Boot.Instance, false);
 			Boot.Instance.Initialize(null);
-			Until(() => Masters.Loaded && (serverMode || Records() != null));
+			Until(() => Masters.Loaded);
 		}
 
 		// A new run of the game on the same device: new objects and heap, the saved data kept.
@@ -105,7 +106,7 @@ namespace Game.Tests
 		[Fact]
 		public void ServerMode_LoadsEveryMasterAndFetchesOnlyChangedVersions()
 		{
-			string root = Asset("RootMaster"), changed = "[{\"id\": 7, \"bundle_id\": \"com.example.new\", \"lot\": 30}]";
+			string root = Asset("RootMaster"), changed = "[{\"id\": 7, \"bundle_id\": \"com.example.new\", \"text\": null, \"lot\": 30}]";
 			// A failed download keeps no version, so the next sync fetches that master.
 			Serve("RootMaster", root);
 			BootMasters();
@@ -137,6 +138,20 @@ namespace Game.Tests
 			BootMasters(false);
 			AssertAssetMasters();
 			Assert.False(Directory.Exists(Path.Combine(dataPath, "Master")));
+
+			// Another load still running, as while a scene loads its sounds, has the Resources loader answer later;
+			// the masters are in the heap when LoadAll reports them loaded.
+			Restart();
+			typeof(MasterManager).GetField("serverMode", Any).SetValue(Masters, false);
+			Masters.Initialize();
+			bool? rootLoaded = null;
+			Masters.LoadRootMaster(result => rootLoaded = result);
+			Until(() => rootLoaded != null);
+			GameSingleton<ResourceManager>.Instance.LoadTextAssets(Enumerable.Repeat("Texts/Master/RootMaster", 5).ToArray());
+			List<RecommendModel> atLoaded = null;
+			Masters.LoadAll(() => atLoaded = Records());
+			Until(() => Masters.Loaded);
+			Assert.NotNull(atLoaded);
 		}
 
 		[Fact]

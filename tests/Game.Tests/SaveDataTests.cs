@@ -96,7 +96,7 @@ namespace Game.Tests
 			repository.UpdateHungry(-5);
 			repository.UpdateHeight(int.MaxValue);
 			CharactorParamModel saved = CharactorParamModel.Load(0);
-			Assert.Equal(new[] { 101 * GameConfig.HUNGRY_UNIT, 0, GameConfig.MAX_HEIGHT }, new[] { saved.stress, saved.hungry, saved.height });
+			Assert.Equal(new[] { 100 * GameConfig.HUNGRY_UNIT, 0, GameConfig.MAX_HEIGHT }, new[] { saved.stress, saved.hungry, saved.height });
 		}
 
 		[Theory]

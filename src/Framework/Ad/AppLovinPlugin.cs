@@ -49,7 +49,7 @@ namespace Client.Framework.Ad
 			{
 				String[] evs = ev.Split('|');
 				
-				double amount = double.Parse( evs[1] );
+				double amount = double.Parse( evs[1], System.Globalization.CultureInfo.InvariantCulture );
 				String currency = evs[2];
 				onFinishedForController();
 				if (onFinished != null) {

@@ -32,8 +32,8 @@ namespace Client.Framework.Ad
 		}
 
 		/// <summary>
-		/// Only a fully watched video notifies the controller and the caller. When an ad is skipped
-		/// or fails, neither callback runs, so AdVideoController.playing stays true.
+		/// Every result tells the controller the video is over; only a fully watched video notifies
+		/// the caller.
 		/// </summary>
 		void UnityAdMovieResult(ShowResult result){
 			switch (result)
@@ -43,8 +43,10 @@ namespace Client.Framework.Ad
 				onFinished();
 				break;
 			case ShowResult.Skipped:
+				onFinishedForController();
 				break;
 			case ShowResult.Failed:
+				onFinishedForController();
 				break;
 			}
 		}

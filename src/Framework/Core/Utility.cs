@@ -82,8 +82,7 @@ namespace Client.Framework.Core
 
 			foreach( var fi in fis )
 			{
-				// A field that holds null makes ToString throw here.
-				string str = string.Format( "{0}={1}", fi.Name, fi.GetValue( obj ).ToString() );
+				string str = string.Format( "{0}={1}", fi.Name, fi.GetValue( obj ) );
 				Debug.Log( str );
 				list.Add( str );
 			}

@@ -176,11 +176,13 @@ namespace Client.Framework.Dao
 		/// <param name="onLoaded">On loaded.</param>
 		public void LoadAll( Action onLoaded )
 		{
+			// The server loader answers at once, but the Resources loader calls back later, so
+			// Loaded turns true only after the last callback and the loop have run.
+			int pending = masterList.Count + 1;
+			Action done = () => { if( --pending == 0 ) { Loaded = true; onLoaded(); } };
 			foreach( var master in masterList)
 			{
 				string masterName = master.master_name;
-				// The server loader answers at once, but the Resources loader calls back later, so
-				// Loaded may turn true before those masters are in the heap.
 				daoLoader.LoadJson( masterName, ( json ) =>
 				{
 					if( !string.IsNullOrEmpty( json ) )
@@ -189,10 +191,10 @@ namespace Client.Framework.Dao
 						// null.
 						CreateHeap( masterName, json, gameMasterNamespace  );
 					}
+					done();
 				} );
 			}
-			Loaded = true;
-			onLoaded();
+			done();
 		}
 
 		/// <summary>

@@ -146,10 +146,10 @@ namespace Client.Framework.Dao
             Int64 currenTime = Utility.GetUnixTime ();
             Int64 finishTime = currenTime + interval;
 
-            // An existing timer keeps its type and interval; only the finish time changes.
+            // An existing timer becomes the one-shot that is saved below.
             if (_progressDict.ContainsKey(keyType)) {
                 // 更新
-                _progressDict[keyType].finishTime =  finishTime;
+                _progressDict[keyType] = new ProgressWork(ProgressType.Once, currenTime, finishTime, 0);
             }
             else {
                 // 新規作成

@@ -39,7 +39,8 @@ namespace Client.Framework.Dao
 		{
 			//	通信のタイムアウトを見る、今のところ変わらない
 			yield return StartCoroutine( ResponceCheckForTimeOutWWW(www, TIME_OUT) );
-			if (www.error == null)
+			// A timed-out request is not done and counts as an error.
+			if (www.isDone && www.error == null)
 			{
 				Debug.Log("WWW Success: " + www.text);
 			} 

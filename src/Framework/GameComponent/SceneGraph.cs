@@ -51,7 +51,7 @@ public class SceneGraph : SceneSingleton<SceneGraph>
 			return graphs [layerName];
 		}
 
-		Debug.Assert (false, "Layer[{0}]はSceneGraphにありません");
+		Debug.Assert (false, string.Format ("Layer[{0}]はSceneGraphにありません", layerName));
 		return null;
 	}
 

@@ -158,7 +158,7 @@ namespace Client.Framework.Resource
 										// always a Sprite array.
 										Sprite[] sprites = UnityEngine.Resources.LoadAll<Sprite> (file_path);
 										cache.Add (file_path, sprites);
-										_log (file_path, sprites != null);
+										_log (file_path, sprites != null && sprites.Length > 0);
 								}
 								this.progress--;
 								yield return 0;

@@ -81,11 +81,13 @@ namespace Client.Framework.Scene
 				{
 						this.targetSceneName = targetScene;
 						// If a fade-out is already running, the scene loads at once instead of
-						// starting a second fade.
+						// starting a second fade, and that fade-out no longer loads it.
 						if (steped != Step.FadeOut) {
 								FadeOut (fade_time, transitionName);
 						} else {
 								_loadScene ();
+								step = Step.Idle;
+								steped = Step.Idle;
 						}
 				}
 

@@ -67,7 +67,7 @@ namespace Client.Framework.Sounds
 						}
 						set {
 								mute = value;
-								update = true;
+								_UpdateMute ();
 						}
 				}
 

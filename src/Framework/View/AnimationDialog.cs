@@ -58,7 +58,8 @@ public class AnimationDialog : IDialog
 		}
 		cachedGameObject.SetActive( true );
 		// The object must be active before Play, because a disabled Animator does not play.
-		animation.Play( openAnimation );
+		// An empty callback replaces the hide closure of an earlier Hide.
+		animation.Play( openAnimation, () => {} );
 	}
 
 	/// <summary>

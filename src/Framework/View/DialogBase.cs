@@ -47,6 +47,8 @@ public class DialogBase : IDialog
 			this.onClosed = onClosed;
 		}
 		//アニメがない場合はてきとーに
+		// A hide tween still running would deactivate the dialog when it completes.
+		cachedTransform.DOKill();
 		cachedRectTransform.localScale = Vector3.zero;
 		cachedGameObject.SetActive( true );
 		cachedTransform.DOScale (Vector3.one, openTime);

@@ -18,6 +18,8 @@ public class DisDependScale : SystemBehaviour {
 	void Update () {		
 		Vector3 parentScale = cachedTransform.lossyScale;
 		Vector3 selfScale = cachedTransform.localScale;
+		// A zero world scale, as in a dialog opening from zero, has no ratio; the scale is kept.
+		if( parentScale.x == 0f || parentScale.y == 0f || parentScale.z == 0f ) return;
 		// For example, with a parent at half scale, x = local / lossy × default.
 		transform.localScale = new Vector3( selfScale.x / parentScale.x * defaultScale.x, selfScale.y / parentScale.y * defaultScale.y, selfScale.z / parentScale.z * defaultScale.z );
 	}

@@ -116,7 +116,7 @@ namespace Client.Game.Model
         /// </summary>
         void _UpdateStress(int nowStress)
         {
-            model.stress = Mathf.Clamp(nowStress, 0, 101 * GameConfig.HUNGRY_UNIT);
+            model.stress = Mathf.Clamp(nowStress, 0, 100 * GameConfig.HUNGRY_UNIT);
         }
 
         void _UpdateTime()

@@ -66,10 +66,10 @@ namespace Client.Framework.Dao.Master
 				// JSON keys must match public property names exactly; unknown keys are ignored.
 				PropertyInfo pi = my_type.GetProperty( entry.Key as string );
 				// ChangeType converts MiniJSON numbers, which arrive as long or double, into the
-				// property type; a value it cannot convert throws.
-				if(  pi != null ) pi.SetValue( this, System.Convert.ChangeType( entry.Value, pi.PropertyType ), null );
-				// A null JSON value makes ToString throw here.
-				Debug.Log( "Init type:" + my_type.ToString() + " / entry:" + entry.Key.ToString() + " / pi:" + pi + " / value:" + entry.Value.ToString() );
+				// property type; a value it cannot convert throws. A null JSON value leaves the
+				// property as it is.
+				if(  pi != null && entry.Value != null ) pi.SetValue( this, System.Convert.ChangeType( entry.Value, pi.PropertyType ), null );
+				Debug.Log( "Init type:" + my_type.ToString() + " / entry:" + entry.Key.ToString() + " / pi:" + pi + " / value:" + entry.Value );
 			}
 		}
 
@@ -103,10 +103,11 @@ namespace Client.Framework.Dao.Master
 		{
 			Type type = this.GetType();
 			IDictionary dict = this.ToDict();
-			// The concrete type needs a public IDictionary constructor; without one ctor is null
-			// and Invoke throws.
-			var ctor = type.GetConstructor( new Type[]{typeof( IDictionary )} );
-			return ctor.Invoke( new object[] { dict } ) as ModelBase;
+			// Built as MasterBase builds its records: the parameterless constructor, then Initialize.
+			var ctor = type.GetConstructor( Type.EmptyTypes );
+			ModelBase clone = ctor.Invoke( null ) as ModelBase;
+			clone.Initialize( dict );
+			return clone;
 		}
 	}
 }

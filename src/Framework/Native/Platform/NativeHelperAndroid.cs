@@ -34,7 +34,9 @@ namespace Client.Framework.Native.Platform
 				{
 						yield return new WaitForSeconds (interval);
 						GameObject obj = GameObject.Find (callback_obj);
-						obj.SendMessage (callback_method, result);
+						if (obj != null) {
+								obj.SendMessage (callback_method, result);
+						}
 				}
 		}
 }

@@ -55,6 +55,7 @@ namespace Client.Game.Controller.State
                 actor.ChangeState(CatActor.State.CatMove);
             }
             else if (actor.idleTime <= 0f || actor.animationEnd) {
+                actor.animationEnd = false;
                 // Each key has equal odds, so the cat walks one time in three.
                 string[] keysArr = new string[]{ "idle" ,"idle2", "walk" };
 

@@ -22,6 +22,7 @@ using Client.Game.View.Dialog;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -317,12 +318,13 @@ namespace Client.Game.Scene.Main
 
                 adMoviedTime = UserData.Instance.GetInt(GameConfig.SaveKey.MovieTime.ToString(), 0);
 
-                // Returning from an interstitial: only reload the ad and skip the resume gain,
+                // Returning from an interstitial: only reload the ad and resume the tweens; skip the resume gain,
                 // review popup and day count, since the ad callback handles its own return.
                 if (GameSingleton<AdMob>.Instance.interstitialShow && GameSingleton<AdMob>.Instance.adMobInter)
                 {
                     //広告中だったらコールバックを戻してもらえないのでここから戻ってくる
                     GameSingleton<AdMob>.Instance.ReLoadAdMobInterstitial();
+                    DOTween.PlayAll();
                     return;
                 }
 
@@ -344,7 +346,7 @@ namespace Client.Game.Scene.Main
                 WakeupAchievementCheck();
 
                 //DOTweenのアニメを再開
-                DOTween.RestartAll(true);
+                DOTween.PlayAll();
             }
         }
 
@@ -1152,14 +1154,14 @@ namespace Client.Game.Scene.Main
             {
                 //セーブされていない場合保存する
                 var startDay = System.DateTime.Now;
-                // Stored as a short date string and parsed back with the same culture; the day
-                // count is whole days plus one, so the first day is 1.
-                UserData.Instance.SetString(GameConfig.SaveKey.StartDay.ToString(), startDay.ToShortDateString());
+                // Stored as a short date string and parsed back in the invariant culture, whatever the
+                // device's; the day count is whole days plus one, so the first day is 1.
+                UserData.Instance.SetString(GameConfig.SaveKey.StartDay.ToString(), startDay.ToString("d", CultureInfo.InvariantCulture));
             }
 
 
             //経過日を取得
-            DateTime dt1 = DateTime.Parse(UserData.Instance.GetString(GameConfig.SaveKey.StartDay.ToString()));
+            DateTime dt1 = DateTime.Parse(UserData.Instance.GetString(GameConfig.SaveKey.StartDay.ToString()), CultureInfo.InvariantCulture);
             DateTime dt2 = DateTime.Now;
 
             TimeSpan ts = dt2 - dt1;
