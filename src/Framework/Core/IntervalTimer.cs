@@ -25,7 +25,7 @@ namespace Client.Framework.Core
 
 		public void SetIntreval(string key, int sec_time)
 		{
-			long finishTime = (long)Utility.GetUnixTime() + sec_time;
+			long finishTime = Utility.GetUnixTime() + sec_time;
 			// Stored as int, so deadlines past 2^31 seconds would be truncated.
 			UserData.Instance.SetInt(key, (int)finishTime, true);
 			timers[key] = finishTime;

@@ -16,21 +16,19 @@ namespace Client.Framework.Core
 
 		public GameObject CreateGameObject(string prefabName)
 		{
-			GameObject gameObject = GameSingleton<ResourceManager>.Instance.Get<GameObject>(prefabName);
-			Debug.Assert(gameObject, string.Format("[{0}]がResourceManagerにロードされていません", prefabName));
-			return CreateGameObject(gameObject);
+			GameObject prefab = GameSingleton<ResourceManager>.Instance.Get<GameObject>(prefabName);
+			Debug.Assert(prefab, string.Format("[{0}]がResourceManagerにロードされていません", prefabName));
+			return CreateGameObject(prefab);
 		}
 
 		public T CreateGameObject<T>(string prefabName)
 		{
-			GameObject gameObject = CreateGameObject(prefabName);
-			return gameObject.GetComponent<T>();
+			return CreateGameObject(prefabName).GetComponent<T>();
 		}
 
 		public T CreateGameObject<T>(GameObject prefab)
 		{
-			GameObject gameObject = CreateGameObject(prefab);
-			return gameObject.GetComponent<T>();
+			return CreateGameObject(prefab).GetComponent<T>();
 		}
 
 		public GameObject CreateGameObject(GameObject prefab)

@@ -189,8 +189,8 @@ namespace Client.Framework.Dao
 			if( string.IsNullOrEmpty( type ) ) return null;
 
 			// Times are saved as int, so Unix seconds past the int range wrap.
-			int finishTime = (int)UserData.Instance.GetInt( SaveKey.ProgressFinishTime.ToString() + key, 0 );
-			int startTime = (int)UserData.Instance.GetInt( SaveKey.ProgressStartTime.ToString() + key, 0 );
+			int finishTime = UserData.Instance.GetInt( SaveKey.ProgressFinishTime.ToString() + key, 0 );
+			int startTime = UserData.Instance.GetInt( SaveKey.ProgressStartTime.ToString() + key, 0 );
 			float interval = UserData.Instance.GetFloat( SaveKey.ProgressInterval.ToString() + key );
 
 			// Enum.Parse throws if the saved type string is not a ProgressType name.

@@ -57,10 +57,8 @@ namespace Client.Framework.Dao
         /// <summary>
         /// Adds the key to the saved list unless it is already there; keys must not contain commas.
         /// </summary>
-        public void AddKeyList(string keyType)
+        public void AddKeyList(string key)
         {
-            var key = keyType.ToString();
-
             var keyListString = UserData.Instance.GetString(SaveKey.KeyList.ToString());
             var keyArr = keyListString.Split(',');
 
@@ -79,10 +77,8 @@ namespace Client.Framework.Dao
             }
         }
 
-        public void DeleteKeyList(string keyType)
+        public void DeleteKeyList(string key)
         {
-            var key = keyType.ToString();
-
             var keyListString = UserData.Instance.GetString(SaveKey.KeyList.ToString());
             var keyArr = keyListString.Split(',');
 
@@ -97,20 +93,19 @@ namespace Client.Framework.Dao
         /// <summary>
         /// キーを削除
         /// </summary>
-        /// <param name="keyType">Key type.</param>
-        public void ClearKey(string keyType)
+        /// <param name="key">Key.</param>
+        public void ClearKey(string key)
         {
             // Only timers loaded into memory are removed; saved data for an unknown key stays.
-            if (_progressDict.ContainsKey(keyType))
+            if (_progressDict.ContainsKey(key))
             {
-                var key = keyType.ToString();
                 UserData.Instance.DeleteKey(SaveKey.ProgressType.ToString() + key);
                 UserData.Instance.DeleteKey(SaveKey.ProgressFinishTime.ToString() + key);
                 UserData.Instance.DeleteKey(SaveKey.ProgressStartTime.ToString() + key);
                 UserData.Instance.DeleteKey(SaveKey.ProgressInterval.ToString() + key);
 
-                _progressDict.Remove(keyType);
-                DeleteKeyList(keyType);
+                _progressDict.Remove(key);
+                DeleteKeyList(key);
             }
         }
 
@@ -141,24 +136,24 @@ namespace Client.Framework.Dao
         /// <summary>
         /// 1回だけのタイマー開始
         /// </summary>
-        public void SetOnce(string keyType, Int64 interval) {
+        public void SetOnce(string key, Int64 interval) {
             // Times are Unix seconds; the one-shot finishes interval seconds from now.
             Int64 currenTime = Utility.GetUnixTime ();
             Int64 finishTime = currenTime + interval;
 
             // An existing timer becomes the one-shot that is saved below.
-            if (_progressDict.ContainsKey(keyType)) {
+            if (_progressDict.ContainsKey(key)) {
                 // 更新
-                _progressDict[keyType] = new ProgressWork(ProgressType.Once, currenTime, finishTime, 0);
+                _progressDict[key] = new ProgressWork(ProgressType.Once, currenTime, finishTime, 0);
             }
             else {
                 // 新規作成
-                _progressDict[keyType] = new ProgressWork(ProgressType.Once, currenTime, finishTime, 0);
-                AddKeyList(keyType);
+                _progressDict[key] = new ProgressWork(ProgressType.Once, currenTime, finishTime, 0);
+                AddKeyList(key);
             }
 
             // The interval saved for a one-shot is 0.
-            SaveUserData(keyType, ProgressType.Once, currenTime, finishTime, 0.0f);
+            SaveUserData(key, ProgressType.Once, currenTime, finishTime, 0.0f);
         }
 
         /// <summary>
@@ -305,7 +300,7 @@ namespace Client.Framework.Dao
         private void UpdateSaveUserData(string key, Int64 startTime)
         {
             // 開始時間
-            UserData.Instance.SetInt( SaveKey.ProgressStartTime.ToString() + key.ToString(), (int)startTime, true );
+            UserData.Instance.SetInt( SaveKey.ProgressStartTime.ToString() + key, (int)startTime, true );
         }
 
     }

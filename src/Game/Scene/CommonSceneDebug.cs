@@ -27,7 +27,7 @@ namespace Client.Game.Scene
             AddButton("DebugLog", () =>
             {
 				// Toggles the log window's visibility each press.
-				Framework.Core.SceneSingleton<Framework.DebugSystem.DebugLogWindow>.Instance.SetActive(!Framework.Core.SceneSingleton<Framework.DebugSystem.DebugLogWindow>.Instance.activeSelf);
+				SceneSingleton<DebugLogWindow>.Instance.SetActive(!SceneSingleton<DebugLogWindow>.Instance.activeSelf);
             });
             AddLine();
         }

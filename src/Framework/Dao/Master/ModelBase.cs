@@ -81,7 +81,7 @@ namespace Client.Framework.Dao.Master
 		{
 			var dict = new Dictionary<string, object>();
 			Type type = this.GetType();
-			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;;
+			BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 			foreach( var pi in type.GetProperties( flags ) )
 			{
 				// Only non-indexed properties with both a getter and some setter are copied, so

@@ -362,7 +362,7 @@ namespace Client.Game.Scene.Main
                 string message = "蛍の里がゴミで溢れています!ゴミを拾ってあげてください!";
                 // Seconds until that headroom fills, from the litter rate; e.g. headroom 30 units
                 // at a rate of 1 unit per interval of 60 s gives 1800 s.
-                int setTime = (int)(((double)maxHungry / (double)GameConfig.HUNGRY_DEC_PARAM) * GameConfig.HUNGRY_ADD_INTREVAL);
+                int setTime = (int)(((double)maxHungry / GameConfig.HUNGRY_DEC_PARAM) * GameConfig.HUNGRY_ADD_INTREVAL);
 
                 GameSingleton<NativeManager>.Instance.SetLocalNitificationAddTime(message, setTime);               
             }
