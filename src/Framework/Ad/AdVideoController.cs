@@ -42,18 +42,18 @@ namespace Client.Framework.Ad
 				return;
 			}
 
-			GameObject appLovinPlugin = CreateObject("AppLovinPlugin");
-			AppLovinPlugin appLovin = appLovinPlugin.AddComponent<AppLovinPlugin>();
+			GameObject appLovinObject = CreateObject("AppLovinPlugin");
+			AppLovinPlugin appLovin = appLovinObject.AddComponent<AppLovinPlugin>();
 			appLovin.Initalize();
 			appLovin.onFinishedForController += OnVideoFinished;
 			// Order of adding sets the rotation order: AppLovin first, then Unity Ads.
 			pluginList.Add(new PluginWork(appLovin, 2, 100));
 
-			GameObject unityAds = CreateObject("UnityAdsPlugin");
-			UnityAdsPlugin plugin = unityAds.AddComponent<UnityAdsPlugin>();
-			plugin.Initalize();
-			plugin.onFinishedForController += OnVideoFinished;
-			pluginList.Add(new PluginWork(plugin, -1, 100));
+			GameObject unityAdsObject = CreateObject("UnityAdsPlugin");
+			UnityAdsPlugin unityAds = unityAdsObject.AddComponent<UnityAdsPlugin>();
+			unityAds.Initalize();
+			unityAds.onFinishedForController += OnVideoFinished;
+			pluginList.Add(new PluginWork(unityAds, -1, 100));
 
 			currentPluginIndex = 0;
 

@@ -63,7 +63,7 @@ namespace Client.Framework.Core
 		/// Quantizes to steps of 1/per with both ends inclusive. For example FRand(0, 1) returns
 		/// one of 0.000 .. 1.000 in 1001 steps.
 		/// </summary>
-		public static float FRand(float min, float max, int per = 1000) { int ruslt = Random.Range((int)Mathf.Floor(min * per), (int)Mathf.Floor(max * per) + 1); return (float)ruslt / per; }
+		public static float FRand(float min, float max, int per = 1000) { int result = Random.Range((int)Mathf.Floor(min * per), (int)Mathf.Floor(max * per) + 1); return (float)result / per; }
 
 		/// <summary>
 		/// Weighted pick: returns index i with probability lots[i]/sum. With {1, 3}, index 0 has a

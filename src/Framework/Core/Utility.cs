@@ -16,10 +16,10 @@ namespace Client.Framework.Core
 		/// </summary>
 		public static long GetUnixTime()
 		{
-			DateTime date1 = new DateTime( 1970, 1, 1, 0, 0, 0, 0 );
-			DateTime date2 = DateTime.Now.ToUniversalTime();
+			DateTime epoch = new DateTime( 1970, 1, 1, 0, 0, 0, 0 );
+			DateTime now = DateTime.Now.ToUniversalTime();
 
-			return ( long )( date2 - date1 ).TotalSeconds;
+			return ( long )( now - epoch ).TotalSeconds;
 		}
 
 		/// <summary>

@@ -172,8 +172,8 @@ namespace Client.Framework.Dao
 			}
 			// With start 1000, now 1125 and interval 60, the count is 2; an interval of 0 divides
 			// by zero.
-			float interval = now - progress.startTime;
-			return (int)Mathf.Floor( interval / progress.interval );
+			float elapsed = now - progress.startTime;
+			return (int)Mathf.Floor( elapsed / progress.interval );
 		}
 
 		private ProgressWork _GetProgressWork( string key )

@@ -42,12 +42,12 @@ namespace Client.Framework.Dao
             public Int64 startTime;
             public float interval;
 
-            public ProgressWork(ProgressType type, Int64 startTime, Int64 finishTime, float duration)
+            public ProgressWork(ProgressType type, Int64 startTime, Int64 finishTime, float interval)
             {
                 this.type = type;
                 this.startTime = startTime;
                 this.finishTime = finishTime;
-                this.interval = duration;
+                this.interval = interval;
             }
         }
 
@@ -127,8 +127,8 @@ namespace Client.Framework.Dao
                     // The times are stored as int, so they come back as 32-bit values.
                     Int64 finishTime = UserData.Instance.GetInt(SaveKey.ProgressFinishTime.ToString() + key, 0);
                     Int64 startTime = UserData.Instance.GetInt(SaveKey.ProgressStartTime.ToString() + key, 0);
-                    float duration = UserData.Instance.GetFloat(SaveKey.ProgressInterval.ToString() + key);
-                    _progressDict[key] = new ProgressWork(type, startTime, finishTime, duration);
+                    float interval = UserData.Instance.GetFloat(SaveKey.ProgressInterval.ToString() + key);
+                    _progressDict[key] = new ProgressWork(type, startTime, finishTime, interval);
                 }
             });
         }
@@ -261,8 +261,8 @@ namespace Client.Framework.Dao
             if (work == null) return 0;
             // A one-shot counts 1 once its finish time has come.
             if (work.type == ProgressType.Once) return work.finishTime <= currentTime ? 1 : 0;
-            var diff = (float)(currentTime - work.startTime);
-            return (int) Mathf.Floor(diff / work.interval);
+            var elapsed = (float)(currentTime - work.startTime);
+            return (int) Mathf.Floor(elapsed / work.interval);
         }
 
         /// <summary>

@@ -16,12 +16,12 @@ public class DisDependScale : SystemBehaviour {
 	}
 
 	void Update () {		
-		Vector3 parentScale = cachedTransform.lossyScale;
+		Vector3 worldScale = cachedTransform.lossyScale;
 		Vector3 selfScale = cachedTransform.localScale;
 		// A zero world scale, as in a dialog opening from zero, has no ratio; the scale is kept.
-		if( parentScale.x == 0f || parentScale.y == 0f || parentScale.z == 0f ) return;
+		if( worldScale.x == 0f || worldScale.y == 0f || worldScale.z == 0f ) return;
 		// For example, with a parent at half scale, x = local / lossy × default.
-		transform.localScale = new Vector3( selfScale.x / parentScale.x * defaultScale.x, selfScale.y / parentScale.y * defaultScale.y, selfScale.z / parentScale.z * defaultScale.z );
+		transform.localScale = new Vector3( selfScale.x / worldScale.x * defaultScale.x, selfScale.y / worldScale.y * defaultScale.y, selfScale.z / worldScale.z * defaultScale.z );
 	}
 }
 }

@@ -10,16 +10,16 @@ namespace Client.Framework.View
 /// </summary>
 public class TransformBehaviour : SystemBehaviour
 {
-	private Transform rectTransform;
+	private Transform _transform;
 	public Transform cachedTransform
 	{
 		get
 		{
-			if( rectTransform == null ) {
-				rectTransform = GetComponent<Transform>();
+			if( _transform == null ) {
+				_transform = GetComponent<Transform>();
 			}
 
-			return rectTransform;
+			return _transform;
 		}
 	}
 

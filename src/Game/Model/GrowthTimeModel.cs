@@ -19,21 +19,21 @@ namespace Client.Game.Model
         public int lastUpdateTime;
 
         private int dirtyStressTime;
-        private int dirtyLastUpdateTime;
+        private int savedLastUpdateTime;
 
         public GrowthTimeModel(int id, int lastUpdateTime)
         {
             this.id = id;
             this.lastUpdateTime = lastUpdateTime;
             // -1 never matches a real timestamp, so the first Save always writes.
-            this.dirtyLastUpdateTime = -1;
+            this.savedLastUpdateTime = -1;
         }
 
         public void Save()
         {
-            if (dirtyLastUpdateTime != lastUpdateTime)
+            if (savedLastUpdateTime != lastUpdateTime)
             {
-                this.dirtyLastUpdateTime = lastUpdateTime;
+                this.savedLastUpdateTime = lastUpdateTime;
                 UserData.Instance.SetInt(SaveKey.LastUpdateTime.ToString() + id.ToString(), lastUpdateTime, true);
             }
         }

@@ -28,9 +28,9 @@ namespace Client.Game.Scene
     {
       // Launch counter; it is stored before the check, so the defaults below run only on the very
       // first launch.
-      int first = UserData.Instance.GetInt(GameConfig.SaveKey.StartUp.ToString(), 0) + 1;
-      UserData.Instance.SetInt(GameConfig.SaveKey.StartUp.ToString(), first, true);
-      if (first > 1) {
+      int launchCount = UserData.Instance.GetInt(GameConfig.SaveKey.StartUp.ToString(), 0) + 1;
+      UserData.Instance.SetInt(GameConfig.SaveKey.StartUp.ToString(), launchCount, true);
+      if (launchCount > 1) {
         return;
       }
       SoundManager.Instance.volume.Reset();

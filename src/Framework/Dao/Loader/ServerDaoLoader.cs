@@ -124,17 +124,16 @@ namespace Client.Framework.Dao.Loader
 		/// <param name="masterName">Master name.</param>
 		public void LoadJson( string masterName, Action<string> onLoaded )
 		{
-			// This local shadows the field of the same name, which holds the directory.
-			string path = GetFilePath( masterName );
+			string filePath = GetFilePath( masterName );
 
 			if( !ExistFile( masterName ) )
 			{
-				Debug.LogWarning( "Master[" + path + "]がありません" );
+				Debug.LogWarning( "Master[" + filePath + "]がありません" );
 				onLoaded(string.Empty);
 				return;
 			}
 
-			string retString = File.ReadAllText( path );
+			string retString = File.ReadAllText( filePath );
 
 			onLoaded( retString );
 		}

@@ -42,11 +42,11 @@ namespace Client.Game.Controller.State
                 actor.fastMove = true;
 
                 // Stop distance scales with size: scale 500 gives 90, 1000 gives 180.
-                float liner = AMath.Liner(actor.GetScale(), 500f, 1000f, 90f, 180f);
+                float stopDistance = AMath.Liner(actor.GetScale(), 500f, 1000f, 90f, 180f);
 
                 Vector3 diff = new Vector3(actor.targetFood.targetPosition.x - actor.cachedTransform.localPosition.x, 0f, actor.targetFood.targetPosition.z - actor.cachedTransform.localPosition.z);
                 diff.Normalize();
-                diff.Scale(new Vector3(liner, 1f, liner));                
+                diff.Scale(new Vector3(stopDistance, 1f, stopDistance));                
 
                 // The target stops short of the food along the approach direction, so a larger cat
                 // does not overlap it.
@@ -69,9 +69,9 @@ namespace Client.Game.Controller.State
 
                     // The field narrows toward one end: half-width 250 at x = -1500, 625 at 0,
                     // 1000 at 1500.
-                    float divideGame = AMath.Liner(x, -1500f, 1500f, 250f, 1000f);
+                    float halfWidth = AMath.Liner(x, -1500f, 1500f, 250f, 1000f);
 
-                    float z = AMath.FRand(-divideGame, divideGame);
+                    float z = AMath.FRand(-halfWidth, halfWidth);
 
                     // The random values are stored with x and z swapped, so x is the long axis of
                     // the field.

@@ -14,26 +14,26 @@ namespace Client.Game.Controller.State
             CatActor actor = (CatActor)self;
 
             // 移動目標への移動
-            Vector3 rotatePosition = actor.targetPosition - actor.GetPosition();
-            actor.cachedTransform.localRotation = Quaternion.LookRotation(rotatePosition.normalized);
+            Vector3 toTarget = actor.targetPosition - actor.GetPosition();
+            actor.cachedTransform.localRotation = Quaternion.LookRotation(toTarget.normalized);
 
-            Debug.Log("CatMove:" + actor.targetPosition + "time:" + rotatePosition.magnitude);
+            Debug.Log("CatMove:" + actor.targetPosition + "time:" + toTarget.magnitude);
 
             // Time = base × factor × distance: short trips (under 300) use base 12 and long ones
             // base 3; fastMove halves the factor.
-            float duration = rotatePosition.magnitude < 300f ? 12.0f : 3f;
+            float baseTime = toTarget.magnitude < 300f ? 12.0f : 3f;
 
-            float fastMagni2 = actor.fastMove ? 0.0005f * rotatePosition.magnitude : 0.001f * rotatePosition.magnitude;
+            float distanceFactor = actor.fastMove ? 0.0005f * toTarget.magnitude : 0.001f * toTarget.magnitude;
             // Example: a 200-unit walk takes 12 × 0.001 × 200 = 2.4 s, and a 1000-unit run takes 3
             // s, or 1.5 s with fastMove.
-            string animKey = rotatePosition.magnitude < 300f ? CatActor.AnimationKey.walk.ToString():CatActor.AnimationKey.run.ToString();
+            string animKey = toTarget.magnitude < 300f ? CatActor.AnimationKey.walk.ToString():CatActor.AnimationKey.run.ToString();
             if (actor.fastMove) {
                 animKey = CatActor.AnimationKey.run.ToString();
             }
 
             actor.catView.SetAnimation(animKey);
 
-            actor.cachedTransform.DOLocalMove(actor.targetPosition, /* duration */ duration * fastMagni2)
+            actor.cachedTransform.DOLocalMove(actor.targetPosition, /* duration */ baseTime * distanceFactor)
                 .SetEase(Ease.Linear)
                 .OnComplete(() => {
                         actor.fastMove = false;

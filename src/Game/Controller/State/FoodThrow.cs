@@ -18,16 +18,16 @@ namespace Client.Game.Controller.State
             // A random tilt makes each throw land differently.
             actor.cachedTransform.localRotation = Quaternion.Euler(new Vector3(AMath.FRand(-90f, 40f), 0f, AMath.FRand(-60f,0f)));
 
-            float X = AMath.FRand(-1500f, -900f);
+            float x = AMath.FRand(-1500f, -900f);
 
             // Same narrowing as the cat walk, with a minimum of 200: x = -1500 gives a half-width
             // of 200.
-            float divideGame = AMath.Liner(X, -1500f, 1500f, 200f, 1000f);
+            float halfWidth = AMath.Liner(x, -1500f, 1500f, 200f, 1000f);
 
-            float z = AMath.FRand(-divideGame, divideGame);
+            float z = AMath.FRand(-halfWidth, halfWidth);
 
             // The random values are stored with x and z swapped, as in CatIdle.
-            actor.targetPosition = new Vector3(z, 0f, X);
+            actor.targetPosition = new Vector3(z, 0f, x);
 
             actor.cachedTransform.DOLocalMove(actor.targetPosition, /* duration */ 1.0f)
                 .SetEase(Ease.OutQuint)

@@ -477,10 +477,10 @@ namespace Client.Game.Scene.Main
             currentAdTime = time;
 
             //前回クールダウン時間
-            int count = UserData.Instance.GetInt(AdSaveType.InterstitialTime.ToString(), 0);
+            int lastInterstitialTime = UserData.Instance.GetInt(AdSaveType.InterstitialTime.ToString(), 0);
             // Shows an interstitial only when more than AdInterstisialInterval seconds have passed
             // since the last reset or the last completed ad.
-            if (time - count > GameConfig.AdInterstisialInterval)
+            if (time - lastInterstitialTime > GameConfig.AdInterstisialInterval)
             {
                 UserData.Instance.SetInt(AdSaveType.InterstitialCount.ToString(), 1);
 
@@ -552,7 +552,7 @@ namespace Client.Game.Scene.Main
         public void UpdateParamDisp()
         {
             //ゴミと匹数更新
-            int changeHungry = ParamService.Instance.UpdateHungry(paramRepository);
+            int changeCount = ParamService.Instance.UpdateHungry(paramRepository);
 
             int dustPer = paramRepository.GetDustPer();
 
@@ -589,34 +589,34 @@ namespace Client.Game.Scene.Main
             var currentTime = paramRepository.GetCurrentHeight();
 
             //現在の数量による時間
-            var currentTime1 = currentCount * GameConfig.BONE_UNIT;
+            var countTime = currentCount * GameConfig.BONE_UNIT;
 
-            var remainTime = currentTime - currentTime1;
+            var remainTime = currentTime - countTime;
 
             // Whole fireflies earned since the displayed count; e.g. stored time 2.5 units over
             // currentCount*BONE_UNIT gives addCount 2 and leaves half a unit as remainTime.
             int addCount = remainTime / GameConfig.BONE_UNIT;
 
 
-            // A litter loss takes priority: when changeHungry is negative, time-based growth in
+            // A litter loss takes priority: when changeCount is negative, time-based growth in
             // the same frame is skipped and the count drops by the loss instead.
-            if (changeHungry < 0)
+            if (changeCount < 0)
             {
                 //ゴミ増加で減る場合
-                currentCount += changeHungry;
+                currentCount += changeCount;
 
-                currentTime1 = currentCount * GameConfig.BONE_UNIT;
+                countTime = currentCount * GameConfig.BONE_UNIT;
 
-                remainTime = currentTime - currentTime1;
+                remainTime = currentTime - countTime;
 
             }
             else if (addCount > 0)
             {
                 currentCount += addCount;
 
-                currentTime1 = currentCount * GameConfig.BONE_UNIT;
+                countTime = currentCount * GameConfig.BONE_UNIT;
 
-                remainTime = currentTime - currentTime1;
+                remainTime = currentTime - countTime;
 
 
                 //徐々にホタルが増えていっているように演出する
@@ -675,7 +675,7 @@ namespace Client.Game.Scene.Main
             SetFireflyCount(currentCount);
 
             //エフェクトがかかる
-            footerView.UpdateCountEffect(currentCount, addCount, changeHungry);
+            footerView.UpdateCountEffect(currentCount, addCount, changeCount);
 
 
         }
@@ -692,14 +692,14 @@ namespace Client.Game.Scene.Main
             //戻ってきた時の増加分
             var resultCount = (nowTime - beforeTime) / GameConfig.BONE_UNIT;
 
-            int changeHungry = ParamService.Instance.UpdateHungry(paramRepository);
+            int changeCount = ParamService.Instance.UpdateHungry(paramRepository);
 
             // A loss from litter is reported instead of the gain; the gain dialog is shown only
             // when there was no loss.
-            if (changeHungry < 0)
+            if (changeCount < 0)
             {
                 //ゴミ増加で減る場合
-                SceneSingleton<DialogController>.Instance.ShowOkDialog("【環境悪化】", string.Format("環境が悪化したためホタルが{0}匹減ってしまいました…", Mathf.Abs(changeHungry)), null);
+                SceneSingleton<DialogController>.Instance.ShowOkDialog("【環境悪化】", string.Format("環境が悪化したためホタルが{0}匹減ってしまいました…", Mathf.Abs(changeCount)), null);
             }
             else
             {
@@ -1100,7 +1100,7 @@ namespace Client.Game.Scene.Main
             //最小値
             int young = GameConfig.HUNGRY_MAX_GAUGE;
 
-            var work = Utility.GetUnixTime();
+            var now = Utility.GetUnixTime();
 
             var actorList = ObjectManager.Instance.GetActorList(ObjectManager.ActorType.Chara);
 
@@ -1117,7 +1117,7 @@ namespace Client.Game.Scene.Main
                     cat.model.Save();
 
                     //時間
-                    cat.timeModel.lastUpdateTime = (int)work;
+                    cat.timeModel.lastUpdateTime = (int)now;
                     cat.timeModel.Save();
 
 
@@ -1161,12 +1161,12 @@ namespace Client.Game.Scene.Main
 
 
             //経過日を取得
-            DateTime dt1 = DateTime.Parse(UserData.Instance.GetString(GameConfig.SaveKey.StartDay.ToString()), CultureInfo.InvariantCulture);
-            DateTime dt2 = DateTime.Now;
+            DateTime startDate = DateTime.Parse(UserData.Instance.GetString(GameConfig.SaveKey.StartDay.ToString()), CultureInfo.InvariantCulture);
+            DateTime now = DateTime.Now;
 
-            TimeSpan ts = dt2 - dt1;
+            TimeSpan elapsed = now - startDate;
 
-            totalDays = (int)ts.TotalDays + 1;
+            totalDays = (int)elapsed.TotalDays + 1;
 
             Debug.Log("経過日数: " + totalDays + "日");
 

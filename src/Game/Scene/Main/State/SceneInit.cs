@@ -50,14 +50,14 @@ namespace Client.Game.Scene.Main.State
         
         // A saved value of 0 (or no value yet) means the tutorial has never been finished.
         bool isTutorial = (UserData.Instance.GetInt(GameConfig.SaveKey.Tutorial.ToString(), 0) == 0);
-        var nextScene = isTutorial ? MainScene.State.Tutorial : MainScene.State.Idle;
+        var nextState = isTutorial ? MainScene.State.Tutorial : MainScene.State.Idle;
         
         SceneManager.Instance.FadeIn();
 
-        Logger.Log("nextScene:" + nextScene);
+        Logger.Log("nextScene:" + nextState);
 
         // The state change comes last so the scene fades in with BGM and SE already registered.
-        entity.fsmController.ChangeState(nextScene.ToString());
+        entity.fsmController.ChangeState(nextState.ToString());
       });
     }
 
