@@ -15,7 +15,7 @@ namespace Host
 {
 	public class HostConsole
 	{
-		const float FrameTime = 1f / 30f;
+		internal const float FrameTime = 1f / 30f;
 
 		readonly bool realTime;
 		readonly Stopwatch clock = Stopwatch.StartNew();

@@ -29,7 +29,7 @@ namespace Host
 			while (!Engine.QuitRequested && !commands.IsCompleted) {
 				string command;
 				if (!commands.TryTake(out command)) {
-					host.Frames(1f / 30f);
+					host.Frames(HostConsole.FrameTime);
 					continue;
 				}
 				Console.WriteLine("> " + command);

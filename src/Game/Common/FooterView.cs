@@ -39,7 +39,7 @@ namespace Client.Game.Common
     public void UpdateTime(int time)
     {
       // Input is in tenths of a second, e.g. 1234 becomes 123 s and shows "2:03".
-      time /= 10;
+      time /= GameConfig.HEIGHT_UNIT;
 
       int minutes = time / 60; //1分＝60秒
       int seconds = time % 60;

@@ -128,7 +128,7 @@ namespace Client.Game.Dialog
                 {
                   currentDialog = null;
                   if (work.selectedCallback != null) {
-                    work.selectedCallback(1);
+                    work.selectedCallback((int)DialogWork.Result.Yes);
                   }
                 });
               },
@@ -139,7 +139,7 @@ namespace Client.Game.Dialog
                 {
                   currentDialog = null;
                   if (work.selectedCallback != null) {
-                    work.selectedCallback(0);
+                    work.selectedCallback((int)DialogWork.Result.No);
                   }
                 });
               });
@@ -155,7 +155,7 @@ namespace Client.Game.Dialog
             {
               currentDialog = null;
               if (work.inputCallback != null) {
-                    work.inputCallback(0, string.Empty);
+                    work.inputCallback((int)DialogWork.Result.No, string.Empty);
               }
             };
 
@@ -164,7 +164,7 @@ namespace Client.Game.Dialog
                 // Yes
                 currentDialog = null;
                 if (work.inputCallback != null) {
-                    work.inputCallback(1, text);
+                    work.inputCallback((int)DialogWork.Result.Yes, text);
                 }
             });
             break;

@@ -87,12 +87,12 @@ namespace Client.Game.Math
 
         public static int RevDir(int dir)
         {
-            return (dir + 2) % 4;
+            return (dir + 2) % Num;
         }
 
         public static int RightDir(int dir)
         {
-            return (dir + 1) % 4;
+            return (dir + 1) % Num;
         }
 
         public static int LeftDir(int dir)

@@ -52,7 +52,7 @@ namespace Client.Game.Model
         {
             // For example, 3600 s elapsed adds 3600 * 38 = 136,800 hunger, clamped to
             // 0..10,000,000.
-            return Mathf.Clamp(model.hungry + (int)(Utility.GetUnixTime() - timeModel.lastUpdateTime) / GameConfig.HUNGRY_ADD_INTREVAL * GameConfig.HUNGRY_DEC_PARAM, 0, 100 * GameConfig.HUNGRY_UNIT);
+            return Mathf.Clamp(model.hungry + (int)(Utility.GetUnixTime() - timeModel.lastUpdateTime) / GameConfig.HUNGRY_ADD_INTREVAL * GameConfig.HUNGRY_DEC_PARAM, 0, GameConfig.HUNGRY_MAX_GAUGE);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Client.Game.Model
         /// </summary>
         void _UpdateHungry(int nowHungry)
         {
-            model.hungry = Mathf.Clamp(nowHungry, 0, 100 * GameConfig.HUNGRY_UNIT);
+            model.hungry = Mathf.Clamp(nowHungry, 0, GameConfig.HUNGRY_MAX_GAUGE);
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace Client.Game.Model
         /// </summary>
         void _UpdateStress(int nowStress)
         {
-            model.stress = Mathf.Clamp(nowStress, 0, 100 * GameConfig.HUNGRY_UNIT);
+            model.stress = Mathf.Clamp(nowStress, 0, GameConfig.HUNGRY_MAX_GAUGE);
         }
 
         void _UpdateTime()

@@ -96,7 +96,7 @@ namespace Client.Game.Model
             var hungryValue = paramRepository.GetCurrentHungry();
             // Fires only when elapsed time has pushed hunger to the maximum while the stored value
             // is still below it.
-            if ((hungryValue >= 100 * GameConfig.HUNGRY_UNIT) && (paramRepository.model.hungry < 100 * GameConfig.HUNGRY_UNIT))
+            if ((hungryValue >= GameConfig.HUNGRY_MAX_GAUGE) && (paramRepository.model.hungry < GameConfig.HUNGRY_MAX_GAUGE))
             {
                 paramRepository.UpdateHungry(100);
                 // 骨を２０％減らす
