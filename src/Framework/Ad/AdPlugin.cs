@@ -13,8 +13,8 @@ namespace Client.Framework.Ad
 
 		protected Action onFinished = () => {};
 		/// <summary>
-		/// AdVideoController appends its own handler with +=, so the empty delegate keeps it
-		/// non-null.
+		/// The plugins call it without a null check, so it starts as an empty delegate;
+		/// AdVideoController adds its own handler with +=.
 		/// </summary>
 		public Action onFinishedForController = () => {};
 

@@ -26,7 +26,7 @@ namespace Client.Framework.Ad
 		[SerializeField]
 		private string spotId = "YOUR_IMOBILE_NATIVE_SPOT_ID";
 		/// <summary>
-		/// Not read in the code shown here.
+		/// Nothing reads it.
 		/// </summary>
 		[SerializeField]
 		private float UpdateInterval = 30f;

@@ -106,7 +106,7 @@ namespace Client.Game.Model
                 int tmpCount = UnityEngine.Mathf.Min(currentCount, 200);
                 changeCount = -tmpCount * GameConfig.DEC_BONE_PER / 100;
                 // The cut stops at the minimum. For example, 11 bones would lose 2, reaching 9, so
-                // it loses 1 and keeps 10.
+                // it loses 1 and keeps 10; 9 bones are raised to 10.
                 if ((currentCount + changeCount) < GameConfig.MIN_BONE_COUNT)
                 {
                     // 最低数より下がらない。
@@ -116,7 +116,8 @@ namespace Client.Game.Model
                 paramRepository.UpdateHeight(paramRepository.GetCurrentHeight() + changeCount * GameConfig.BONE_UNIT);
             }
 
-            // Zero or negative: the bone change applied.
+            // The bone change applied: negative for a cut, positive when a count below the minimum
+            // is raised to it.
             return changeCount;
         }
     }

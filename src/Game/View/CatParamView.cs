@@ -61,7 +61,7 @@ namespace Client.Game.View
 
     public void SetHeight(int height)
     {
-      // Height is stored in HEIGHT_UNIT steps, e.g. with 1000 units a value of 1500 shows 1.50000.
+      // Height is stored in HEIGHT_UNIT steps, e.g. a value of 1500 shows 150.00000.
       weightText.text = string.Format("身長{0:F5}cm", (float)(height / (double)GameConfig.HEIGHT_UNIT));
     }
 

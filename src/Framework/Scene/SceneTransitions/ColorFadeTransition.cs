@@ -42,7 +42,7 @@ namespace Client.Framework.Scene.SceneTransitions
 				{						
 						CurrentTime += Time.deltaTime;
 						// Clamped so that IsFading sees an exact match and the fade ends. Example:
-						// with TargetTime 0.5, after 0.3 s fade-out alpha is 0.6.
+						// with TargetTime 0.5, after 0.3 s the fade-in alpha is 0.4.
 						if (TargetTime <= CurrentTime) {
 								CurrentTime = TargetTime;
 						}

@@ -68,7 +68,8 @@ namespace Client.Game.Controller.State
             if (Debug.isDebugBuild == false || logging == false) 
                 return;
             
-            // Runs before the state is swapped, so the state name shown is the one being left.
+            // Called before the swap for OnDestroy and after it for OnStart, so it names the state
+            // being left and then the one entered.
             Debug.Log(string.Format("[{0}] {1}.{2}", actor.uniqId,actor.state.stateName,func));
         }
     }

@@ -794,8 +794,8 @@ namespace Client.Game.Scene.Main
 
             //花火表示
             float time = 0f;
-            // Reached only when the count itself is above 50, since the milestone path is capped
-            // at 30; bursts then start at most 0.5 s apart.
+            // Reached only with more than 50 bursts, a count of 510 or more, since the milestone
+            // path is capped at 30; bursts then start at most 0.5 s apart.
             float interval = ( show > 50 ) ? 0.5f : 1f ;
             
             for (int i = 0; i < show; i++)
