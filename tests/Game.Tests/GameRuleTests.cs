@@ -8,7 +8,7 @@ using Client.Game.Service;
 
 namespace Game.Tests
 {
-	/// <summary>The rules the game jobs rest on, through MainScene as the host runs it.</summary>
+	/// <summary>The rules the player's actions rest on, through MainScene as the host runs it.</summary>
 	public class GameRuleTests : GameTest
 	{
 		[Theory]

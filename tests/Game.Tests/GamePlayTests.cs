@@ -115,8 +115,8 @@ namespace Game.Tests
 		}
 	}
 
-	/// <summary>One test a game job of issue 3.</summary>
-	public class GameJobTests : GameTest
+	/// <summary>One test for each thing the player does, through the scenes as the host builds them.</summary>
+	public class GamePlayTests : GameTest
 	{
 		[Fact]
 		public void BootSetsDefaultsInitialisesAdsAndFadesIntoTheMainScene()
